@@ -43,7 +43,7 @@ public class SaveClass
 public class objects_prop
 {
 	public Vector3 p;
-	public List<Vector3> v;
+	public RageSplinePoint[] v;
 	public float r;
 	public Vector2 s;
 	public Vector4 c;
@@ -55,13 +55,13 @@ public class objects_prop
 	public int l;
 	public int i;
 	public float g;
-	public bool z;
+	public int z;
 	public float w;
 	public int h;
 	public int li;
-	public bool hi;
+	public int hi;
 	public bool k;
-	public bool st;
+	public int st;
 	public int n;
 	public int gr;
 	public int pr;
@@ -72,11 +72,11 @@ public class lights_prop
 	public Vector3 p;
 	public float r;
 	public Vector4 c;
-	public float w;
-	public float h;
-	public float t;
+	public int w;
+	public int h;
+	public int t;
 	public float i;
-	public bool z;
+	public int z;
 	public int n;
 	public int gr;
 	public int pr;
@@ -88,12 +88,12 @@ public class text_prop
 	public float r;
 	public Vector4 c;
 	public string t;
-	public float l;
+	public int l;
 	public int i;
-	public bool z;
+	public int z;
 	public int n;
 	public int a;
-	public float s;
+	public int s;
 	public int b;
 	public int gr;
 	public int pr;
@@ -105,13 +105,13 @@ public class switch_prop
 	public float r;
 	public float s;
 	public Vector4 c;
-	public float o1;
-	public float o2;
-	public bool z;
-	public bool i;
+	public int o1;
+	public int o2;
+	public int z;
+	public int i;
 	public int a;
 	public float d;
-	public bool on;
+	public int on;
 	public int n;
 	public int gr;
 	/// <summary>
@@ -150,9 +150,9 @@ public class objects_trigger
 public class camera_trigger
 {
 	public Vector3 v;
-	public bool f;
-	public bool i;
-	public bool e;
+	public int f;
+	public int i;
+	public int e;
 	public float g;
 };
 [Serializable]
@@ -166,7 +166,7 @@ public class sound_trigger
 	public int s;
 	public int c;
 	public float v;
-	public bool d;
+	public int d;
 	public float l;
 };
 [Serializable]

@@ -22,7 +22,7 @@ public class editorF
 	/// Builds a light from the "Sprites/s" prefab; tip 0 gives a centred point light, any other tip
 	/// a spot light pivoted on its left edge.
 	/// </summary>
-	public static void CreateLight(float xx,float yy,float r, Color col, int w, int h, int tip, float intensity,int zamok, Transform par, bool editor, int gr, int pr) {
+	public static void CreateLight(float xx,float yy,float r, Color col, int w, int h, int tip, float intensity,int zamok, Transform par, bool editor, int gr=0, int pr=0) {
 		GameObject a = (GameObject)Resources.Load("Sprites/s", typeof(GameObject));
 		GameObject newobj = GameObject.Instantiate(a,new Vector3(xx,yy,0),Quaternion.AngleAxis(r,Vector3.forward));
 
@@ -96,7 +96,7 @@ public class editorF
 	/// is the sorting layer index and l the order and sibling index.
 	/// </summary>
 	public static void CreateText(Vector3 pos,float r, Color col, string loadtext, int i, int l, int zamok, 
-	Transform par,int a, int s, int b, bool editor, int gr, int pr) {
+	Transform par,int a, int s, int b=0, bool editor=true, int gr=0, int pr=0) {
 		
 		GameObject b1 = (GameObject)Resources.Load("Sprites/t", typeof(GameObject));
 		GameObject newobj1 = GameObject.Instantiate(b1,pos,Quaternion.AngleAxis(r,Vector3.forward));

@@ -1,0 +1,54 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Prints the hierarchy with names, positions and the scripts' public fields.
+/// </summary>
+public static class Dump
+{
+	public static void Print(string name)
+	{
+		if (name != null)
+		{
+			GameObject go = GameObject.Find(name);
+			if (go == null) Console.WriteLine("no object " + name);
+			else Write(go.transform, 0);
+			return;
+		}
+		foreach (GameObject root in Host.Roots()) Write(root.transform, 0);
+	}
+
+	static void Write(Transform t, int depth)
+	{
+		string pad = new string(' ', depth * 2);
+		Vector3 p = t.position;
+		Console.WriteLine(pad + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + " [" + t.tag + "] (" + p.x + ", " + p.y + ", " + p.z + ")");
+		foreach (Component c in t.GetComponents<Component>())
+		{
+			if (c is Transform) continue;
+			Console.WriteLine(pad + "  - " + c.GetType().Name + Fields(c));
+		}
+		foreach (Transform ch in t) Write(ch, depth + 1);
+	}
+
+	static string Fields(Component c)
+	{
+		if (c is UnityEngine.UI.Text text) return " text=\"" + text.text + "\"";
+		if (c.GetType().Assembly == typeof(Component).Assembly) return "";
+		var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
+			.Select(f => f.Name + "=" + Show(f.GetValue(c)));
+		return " " + string.Join(" ", fields);
+	}
+
+	static string Show(object v)
+	{
+		if (v == null || v is UnityEngine.Object o && !o) return "null";
+		if (v is string s) return "\"" + s + "\"";
+		if (v is UnityEngine.Object u) return u.name;
+		if (v is ICollection col) return "[" + col.Count + "]";
+		return v.ToString();
+	}
+}

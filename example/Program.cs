@@ -1,0 +1,122 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The start: plays the host's part. It builds each scene's objects, runs the player loop, and turns
+/// typed commands into the input Unity would deliver.
+/// </summary>
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		Start(args.Length > 0 ? args[0] : "editor");
+		string line;
+		while ((line = System.Console.ReadLine()) != null)
+			if (!Run(line)) break;
+	}
+
+	// The sign-in stand-in hands the game the login the setting GAME_LOGIN names.
+	public static void Start(string scene)
+	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		foreach (string dir in new[] { "levels", "objects", "best" }) Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, dir));
+		string login = Environment.GetEnvironmentVariable("GAME_LOGIN");
+		if (!string.IsNullOrEmpty(login)) GB.Login = login;
+		Host.SceneBuilder = Scenes.Build;
+		Host.Start(scene);
+		Host.Frame();
+	}
+
+	// Runs one command; false for quit.
+	public static bool Run(string line)
+	{
+		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return true;
+		string rest = line.Trim().Substring(w[0].Length).Trim();
+		switch (w[0])
+		{
+			case "scene":
+				UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]);
+				Host.Frame();
+				break;
+			case "level":
+				GB.LevelName = w[1];
+				if (w.Length > 2) GB.LevelMenu = w[2];
+				if (w.Length > 3) GB.Perehod = w[3];
+				break;
+			case "down":
+				Host.SetMouse(F(w[1]), F(w[2]), false); Host.Frame();
+				Host.SetMouse(F(w[1]), F(w[2]), true); Host.Frame();
+				break;
+			case "drag":
+				Host.SetMouse(F(w[1]), F(w[2]), true); Host.Frame();
+				break;
+			case "up":
+				Host.SetMouse(F(w[1]), F(w[2]), true); Host.Frame();
+				Host.SetMouse(F(w[1]), F(w[2]), false); Host.Frame();
+				break;
+			case "key":
+				Host.PressKeys(w[1].Split('+').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray());
+				Host.Frame();
+				break;
+			case "click":
+				Button button = Host.FindActive<Button>(w[1]);
+				if (button == null || !button.isActiveAndEnabled) System.Console.WriteLine("no button " + w[1]);
+				else if (!button.interactable) System.Console.WriteLine("button " + w[1] + " is not interactable");
+				else button.onClick.Invoke();
+				Host.Frame();
+				break;
+			case "send":
+				GameObject target = GameObject.Find(w[1]);
+				if (target == null) System.Console.WriteLine("no object " + w[1]);
+				else if (w.Length > 3) target.SendMessage(w[2], Arg(target, w[2], string.Join(" ", w.Skip(3))));
+				else target.SendMessage(w[2]);
+				Host.Frame();
+				break;
+			case "type":
+				Host.Type(rest);
+				Host.Frame();
+				break;
+			case "tick":
+				Host.Tick(F(w[1]));
+				break;
+			case "dump":
+				Dump.Print(w.Length > 1 ? w[1] : null);
+				break;
+			case "ls":
+				string dir = Path.Combine(Application.persistentDataPath, rest);
+				foreach (string f in Directory.GetFileSystemEntries(dir).OrderBy(f => f)) System.Console.WriteLine(Path.GetFileName(f));
+				break;
+			case "quit":
+				return false;
+			default:
+				System.Console.WriteLine("unknown command " + w[0]);
+				break;
+		}
+		return true;
+	}
+
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	// An object of the scene when the method takes one (as a UI event wired to it), a number when
+	// it reads as one, else the words.
+	static object Arg(GameObject target, string method, string s)
+	{
+		foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+		{
+			MethodInfo m = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			Type p = m?.GetParameters().FirstOrDefault()?.ParameterType;
+			if (p == typeof(GameObject)) return GameObject.Find(s);
+			if (p != null && typeof(Component).IsAssignableFrom(p)) return GameObject.Find(s)?.GetComponent(p);
+		}
+		if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) return i;
+		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
+		return s;
+	}
+}
