@@ -13,7 +13,7 @@ public static class Dump
 	{
 		if (name != null)
 		{
-			GameObject go = GameObject.Find(name);
+			GameObject go = Host.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).FirstOrDefault(t => t.name == name)?.gameObject;
 			if (go == null) Console.WriteLine("no object " + name);
 			else Write(go.transform, 0);
 			return;
@@ -37,6 +37,8 @@ public static class Dump
 	static string Fields(Component c)
 	{
 		if (c is UnityEngine.UI.Text text) return " text=\"" + text.text + "\"";
+		if (c is UnityEngine.UI.Image image) return " sprite=" + Show(image.sprite) + " enabled=" + image.enabled;
+		if (c is UnityEngine.UI.InputField field) return " text=\"" + field.text + "\"";
 		if (c.GetType().Assembly == typeof(Component).Assembly) return "";
 		var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
 			.Select(f => f.Name + "=" + Show(f.GetValue(c)));

@@ -25,7 +25,6 @@ public static class Program
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		foreach (string dir in new[] { "levels", "objects", "best" }) Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, dir));
 		string login = Environment.GetEnvironmentVariable("GAME_LOGIN");
 		if (!string.IsNullOrEmpty(login)) GB.Login = login;
 		Host.SceneBuilder = Scenes.Build;
@@ -44,6 +43,7 @@ public static class Program
 			case "scene":
 				UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]);
 				Host.Frame();
+				Host.Frame();
 				break;
 			case "level":
 				GB.LevelName = w[1];
@@ -55,7 +55,9 @@ public static class Program
 				Host.SetMouse(F(w[1]), F(w[2]), true); Host.Frame();
 				break;
 			case "drag":
+				// A held mouse jitters: the second frame lets the scripts see the position reached.
 				Host.SetMouse(F(w[1]), F(w[2]), true); Host.Frame();
+				Host.SetMouse(F(w[1]) + 0.01f, F(w[2]), true); Host.Frame();
 				break;
 			case "up":
 				Host.SetMouse(F(w[1]), F(w[2]), true); Host.Frame();

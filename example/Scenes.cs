@@ -66,11 +66,11 @@ public static class Scenes
 
 	static GameObject Camera()
 	{
-		GameObject camera = Make("Main Camera");
+		Make("LeanTouch").AddComponent<Lean.LeanTouch>();
+		GameObject camera = Make("MainCamera");
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 0, -10);
 		camera.AddComponent<Camera>();
-		Make("LeanTouch").AddComponent<Lean.LeanTouch>();
 		return camera;
 	}
 
@@ -96,6 +96,7 @@ public static class Scenes
 		camera.AddComponent<RapidBlurEffect>().enabled = false;
 		GameObject[] players = Players(camera);
 		camera.AddComponent<AddObjects>();
+		camera.AddComponent<PointMarker>();
 		Draw_my draw = camera.AddComponent<Draw_my>();
 		draw.MainCamera = camera.GetComponent<Camera>();
 		draw.inputCamera = draw.MainCamera;
@@ -159,7 +160,9 @@ public static class Scenes
 			.Select(n => ImageButton("Pause" + n, draw.PauseMenu.transform)).ToArray();
 		draw.KeyboardGroup = Make("KeyboardGroup", canvas, false);
 		Add<Text>("KeyboardTitle", draw.KeyboardGroup.transform);
-		Add<InputField>("KeyboardInput", draw.KeyboardGroup.transform);
+		Keyboard keyboard = draw.KeyboardGroup.AddComponent<Keyboard>();
+		keyboard.input = Add<InputField>("KeyboardInput", draw.KeyboardGroup.transform);
+		ImageButton("KeyboardEnter", draw.KeyboardGroup.transform).onClick.AddListener(keyboard.Enter);
 		draw.KeyboardTextGroup = Make("KeyboardTextGroup", canvas, false);
 		draw.KeyboardText = Add<InputField>("KeyboardText", draw.KeyboardTextGroup.transform);
 		draw.SettingMenuFon = Make("SettingMenuFon", canvas, false);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -62,4 +63,11 @@ public static class GB
 	public static int sound_off;
 	public static int music_off;
 	public static int consol;
+
+	// The data folders the editor and the game read and write.
+	static GB()
+	{
+		foreach (string dir in new[] { "levels", "objects", "best" })
+			Directory.CreateDirectory(Application.persistentDataPath + "/" + dir);
+	}
 }
