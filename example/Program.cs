@@ -28,6 +28,11 @@ public static class Program
 		string login = Environment.GetEnvironmentVariable("GAME_LOGIN");
 		if (!string.IsNullOrEmpty(login)) GB.Login = login;
 		Host.SceneBuilder = Scenes.Build;
+		// The parts of the game those messages are for are not here: the host shows what they were sent.
+		Host.Unreceived = (name, value) =>
+		{
+			if (value != null) System.Console.WriteLine("  " + name + ": " + (value is object[] a ? string.Join(" | ", a) : value));
+		};
 		Host.Start(scene);
 		Host.Frame();
 	}

@@ -149,7 +149,10 @@ namespace UnityEngine
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour && !c.destroyed && Host.Call(c, methodName, value, true)) received = true;
 			if (!received && options == SendMessageOptions.RequireReceiver)
+			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				Host.Unreceived?.Invoke(methodName, value);
+			}
 		}
 
 		// Sees active objects only; objects kept by DontDestroyOnLoad are searched first.

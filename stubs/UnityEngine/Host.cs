@@ -52,6 +52,9 @@ namespace UnityEngine
 		public static void SetMouse(float x, float y, bool held) { Input.mousePosition = new Vector3(x, y, 0); Input.mouseHeld = held; }
 		public static void PressKeys(params KeyCode[] keys) { Input.pressed.AddRange(keys); }
 
+		// Told of each message that found no receiver, with its argument.
+		public static Action<string, object> Unreceived;
+
 		// Typed text goes into the focused input field.
 		public static void Type(string text)
 		{
