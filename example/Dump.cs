@@ -39,8 +39,12 @@ public static class Dump
 		if (c is UnityEngine.UI.Text text) return " text=\"" + text.text + "\"";
 		if (c is UnityEngine.UI.Image image) return " sprite=" + Show(image.sprite) + " enabled=" + image.enabled;
 		if (c is UnityEngine.UI.InputField field) return " text=\"" + field.text + "\"";
-		if (c.GetType().Assembly == typeof(Component).Assembly) return "";
+		bool engine = c.GetType().Assembly == typeof(Component).Assembly;
+		if (engine && !(c is MonoBehaviour)) return "";
+		// A store asset's script shows only what differs from a new one.
+		object fresh = engine ? Activator.CreateInstance(c.GetType()) : null;
 		var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
+			.Where(f => fresh == null || Show(f.GetValue(c)) != Show(f.GetValue(fresh)))
 			.Select(f => f.Name + "=" + Show(f.GetValue(c)));
 		return " " + string.Join(" ", fields);
 	}

@@ -97,6 +97,7 @@ public static class Scenes
 		GameObject[] players = Players(camera);
 		camera.AddComponent<AddObjects>();
 		camera.AddComponent<PointMarker>();
+		camera.AddComponent<SwitchJoint>();
 		Draw_my draw = camera.AddComponent<Draw_my>();
 		draw.MainCamera = camera.GetComponent<Camera>();
 		draw.inputCamera = draw.MainCamera;
@@ -165,6 +166,7 @@ public static class Scenes
 		ImageButton("KeyboardEnter", draw.KeyboardGroup.transform).onClick.AddListener(keyboard.Enter);
 		draw.KeyboardTextGroup = Make("KeyboardTextGroup", canvas, false);
 		draw.KeyboardText = Add<InputField>("KeyboardText", draw.KeyboardTextGroup.transform);
+		ImageButton("KeyboardTextEnter", draw.KeyboardTextGroup.transform).onClick.AddListener(draw.enter_edit_text);
 		draw.SettingMenuFon = Make("SettingMenuFon", canvas, false);
 		draw.SettingMenu = Make("SettingMenu", canvas, false);
 		draw.MenuHelpMobile = Make("MenuHelpMobile", canvas, false);

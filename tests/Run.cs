@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,4 +41,49 @@ public class Run
 	}
 
 	public string File(string path) { return Path.Combine(Data, path); }
+
+	// Runs the example inside the test, in a load context of its own, so that the test's own calls
+	// (an Action given a lookup of the game's types) can set what no command sets.
+	public static Run InProcess(params object[] steps)
+	{
+		Run run = new Run();
+		Context context = new Context();
+		Type program = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Example.dll")).GetType("Program");
+		Func<string, Type> game = name => context.LoadFromAssemblyName(new AssemblyName("Game")).GetType(name);
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		Environment.SetEnvironmentVariable("GAME_DATA", run.Data);
+		try
+		{
+			program.GetMethod("Start").Invoke(null, new object[] { "editor" });
+			foreach (object step in steps)
+			{
+				if (step is Action<Func<string, Type>> call) call(game);
+				else foreach (string line in ((string)step).Split('\n')) program.GetMethod("Run").Invoke(null, new object[] { line });
+			}
+		}
+		finally
+		{
+			Console.SetOut(console);
+			Environment.SetEnvironmentVariable("GAME_DATA", null);
+		}
+		run.Output = output.ToString();
+		return run;
+	}
+
+	// Sets a static field of a game class, as the test's own call.
+	public static Action<Func<string, Type>> Set(string type, string field, object value)
+	{
+		return game => game(type).GetField(field).SetValue(null, value);
+	}
+
+	class Context : AssemblyLoadContext
+	{
+		protected override Assembly Load(AssemblyName name)
+		{
+			if (name.Name != "Game" && name.Name != "Stubs" && name.Name != "Example") return null;
+			return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
+		}
+	}
 }
