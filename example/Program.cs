@@ -27,9 +27,24 @@ public static class Program
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		string login = Environment.GetEnvironmentVariable("GAME_LOGIN");
 		if (!string.IsNullOrEmpty(login)) GB.Login = login;
+		StartServer();
 		Host.SceneBuilder = Scenes.Build;
 		Host.Start(scene);
 		Host.Frame();
+	}
+
+	// The stand-in game server runs in-process on the GAME_SERVER port, unless GAME_SERVER_START is 0
+	// or the port is taken (the server there answers). It keeps its files in GAME_SERVER_DATA, else
+	// "server" beside the program.
+	static void StartServer()
+	{
+		if (Environment.GetEnvironmentVariable("GAME_SERVER_START") == "0") return;
+		string address = (Environment.GetEnvironmentVariable("GAME_SERVER") ?? "").Trim().TrimEnd('/');
+		int port = address == "" ? 8095 : int.Parse(address.Substring(address.LastIndexOf(':') + 1));
+		string folder = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
+		if (string.IsNullOrEmpty(folder)) folder = Path.Combine(AppContext.BaseDirectory, "server");
+		try { Stubs.Servers.GameServer.Start(port, folder); }
+		catch (System.Net.Sockets.SocketException) { System.Console.WriteLine("port " + port + " is taken: the server there answers"); }
 	}
 
 	// Runs one command; false for quit.

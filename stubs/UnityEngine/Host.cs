@@ -33,6 +33,8 @@ namespace UnityEngine
 			RunStarts();
 			foreach (Component c in Behaviours()) Call(c, "Update", null, false);
 			RunInvokes();
+			// Real HTTP requests land before the coroutines step, so one waiting on a WWW sees it done at its next step.
+			WWW.WaitForPending(30000);
 			StepCoroutines(false);
 			foreach (Component c in Behaviours()) Call(c, "LateUpdate", null, false);
 			StepCoroutines(true);
