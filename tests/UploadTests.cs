@@ -27,12 +27,8 @@ public class UploadTests
 		Run.Example(Photo + Upload + Upload, env: Server(run), again: run);
 		Assert.True(File.Exists(run.Data + "-server/levels/hill_one"));
 		Assert.True(File.Exists(run.Data + "-server/lev_im/hill_one.jpg"));
-		// level_ok_upload sends the "uploaded successfully" popup, then "ok upload" is printed;
-		// a taken name prints "fail name", then level_no_upload sends the "already exists" popup.
-		string popup = "[Error] SendMessage show_popup has no receiver!\n";
-		Assert.Contains("text: false\nname ok\n", run.Output);
-		Assert.Contains(popup + "ok upload\n", run.Output);
-		Assert.Contains("text: true\nfail name\n" + popup, run.Output);
+		Assert.Contains("show_popup: Level hill one uploaded successfully", run.Output);
+		Assert.Contains("show_popup: Error upload, level hill one already exists", run.Output);
 		Assert.DoesNotContain("new upload", run.Output);
 	}
 
@@ -43,7 +39,7 @@ public class UploadTests
 		Dictionary<string, string> env = Server(run);
 		env["GAME_SERVER_START"] = "0";
 		Run.Example(Photo + Upload, env: env, again: run);
-		Assert.Contains("ERROR: Cannot connect to destination host\n[Error] SendMessage show_popup has no receiver!", run.Output);
+		Assert.Contains("show_popup: There was a problem communicating with servers", run.Output);
 	}
 
 	[Fact]
