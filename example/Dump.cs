@@ -39,6 +39,8 @@ public static class Dump
 		if (c is UnityEngine.UI.Text text) return " text=\"" + text.text + "\"";
 		if (c is UnityEngine.UI.Image image) return " sprite=" + Show(image.sprite) + " enabled=" + image.enabled;
 		if (c is UnityEngine.UI.InputField field) return " text=\"" + field.text + "\"";
+		if (c is SpriteRenderer sprite) return " sprite=" + Show(sprite.sprite) + " order=" + sprite.sortingOrder;
+		if (c is CanvasGroup group) return " alpha=" + group.alpha;
 		if (c.GetType().Assembly == typeof(Component).Assembly) return "";
 		var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
 			.Select(f => f.Name + "=" + Show(f.GetValue(c)));

@@ -81,6 +81,10 @@ public static class Program
 				else target.SendMessage(w[2]);
 				Host.Frame();
 				break;
+			case "contact":
+				Contact(w);
+				Host.Frame();
+				break;
 			case "type":
 				Host.Type(rest);
 				Host.Frame();
@@ -102,6 +106,23 @@ public static class Program
 				break;
 		}
 		return true;
+	}
+
+	// contact enter|stay|exit A B: a collision; contact particle A B X Y: a particle of A's system
+	// hits B at X,Y; contact force A FX FY: the reaction force of A's joint; contact break A.
+	static void Contact(string[] w)
+	{
+		bool joint = w[1] == "force" || w[1] == "break";
+		GameObject a = GameObject.Find(w[2]), b = joint ? null : GameObject.Find(w[3]);
+		if (a == null || !joint && b == null) { System.Console.WriteLine("no object " + (a == null ? w[2] : w[3])); return; }
+		switch (w[1])
+		{
+			case "enter": case "stay": case "exit": Host.Collide(char.ToUpper(w[1][0]) + w[1].Substring(1), a, b); break;
+			case "particle": Host.ParticleHit(a.GetComponent<ParticleSystem>(), b, new Vector3(F(w[4]), F(w[5]), 0)); break;
+			case "force": a.GetComponent<Joint2D>().reactionForce = new Vector2(F(w[3]), F(w[4])); break;
+			case "break": Host.BreakJoint(a.GetComponent<Joint2D>()); break;
+			default: System.Console.WriteLine("unknown contact " + w[1]); break;
+		}
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -218,7 +218,7 @@ public static class Scenes
 	static void Game(bool mainMenu)
 	{
 		GameObject camera = Camera();
-		Players(camera);
+		GameObject[] players = Players(camera);
 		Game_start game = camera.AddComponent<Game_start>();
 		game.MainMenu = mainMenu;
 		game.Pogoda = Make("Pogoda");
@@ -228,6 +228,24 @@ public static class Scenes
 			return;
 		}
 		Console(Make("ConsoleCanvas").transform);
+		// The blood spray, and the player's sprites and wheel, hinged to the bike, with its hit sounds.
+		GameObject blood = Make("Blood");
+		blood.AddComponent<ParticleSystem>();
+		blood.AddComponent<BloodCollision>();
+		foreach (GameObject player in players)
+		{
+			GameObject bike = player.GetComponentInChildren<CapsuleCollider2D>(true).gameObject;
+			bike.AddComponent<SpriteRenderer>();
+			GameObject wheel = Make("wheel", player.transform);
+			wheel.tag = "player";
+			wheel.AddComponent<SpriteRenderer>();
+			wheel.AddComponent<CapsuleCollider2D>();
+			wheel.AddComponent<Rigidbody2D>();
+			AddSoundHit hit = wheel.AddComponent<AddSoundHit>();
+			hit.player = player;
+			hit.hj = wheel.AddComponent<HingeJoint2D>();
+			hit.hj.connectedBody = bike.GetComponent<Rigidbody2D>();
+		}
 		game.Objects = Make("Objects");
 		game.Special = Make("Special");
 		game.Finish = Make("Finish");

@@ -67,6 +67,30 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> Roots() { return roots.ToList(); }
 
+		// The contacts of a real simulation, played with the values the scripts read. A collision
+		// ("Enter", "Stay", "Exit") reaches both objects, each with the other's object and collider.
+		public static void Collide(string phase, GameObject a, GameObject b)
+		{
+			a.SendMessage("OnCollision" + phase + "2D", new Collision2D(b, b.GetComponent<Collider2D>()), SendMessageOptions.DontRequireReceiver);
+			b.SendMessage("OnCollision" + phase + "2D", new Collision2D(a, a.GetComponent<Collider2D>()), SendMessageOptions.DontRequireReceiver);
+		}
+
+		// A particle of the system hits the object at the point: both hear OnParticleCollision.
+		public static void ParticleHit(ParticleSystem system, GameObject other, Vector3 point)
+		{
+			system.hostCollisionEvents = new List<ParticleCollisionEvent> { new ParticleCollisionEvent(point) };
+			system.gameObject.SendMessage("OnParticleCollision", other, SendMessageOptions.DontRequireReceiver);
+			other.SendMessage("OnParticleCollision", system.gameObject, SendMessageOptions.DontRequireReceiver);
+			system.hostCollisionEvents.Clear();
+		}
+
+		// A joint breaks: OnJointBreak2D, then the joint is removed, as in Unity.
+		public static void BreakJoint(Joint2D joint)
+		{
+			joint.gameObject.SendMessage("OnJointBreak2D", joint, SendMessageOptions.DontRequireReceiver);
+			Object.Destroy(joint);
+		}
+
 		// Builds a scene's objects as Unity loads a scene file: every object and field first, then
 		// Awake and OnEnable on the active ones.
 		public static void BuildScene(Action build)
