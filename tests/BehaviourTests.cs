@@ -1,0 +1,57 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+
+// The small behaviours: the loading overlay, blood, hit sounds and the finish.
+public class BehaviourTests
+{
+	[Fact]
+	public void ExitShowsTheOverlayLoadsTheMenuAndFadesOut()
+	{
+		Run run = Run.Example("click Button_exit\ntick 0.2\ndump Loading\ntick 0.1\ndump ObjectsMainMenu\ndump Loading\ntick 0.2\ndump Loading\ndump Objects");
+		Assert.Contains("CanvasGroup alpha=1", run.Output);
+		Assert.Contains("ObjectsMainMenu [Untagged]", run.Output);
+		// Still there while it fades out over the menu, then gone with the editor's Objects.
+		Assert.Equal(2, run.Output.Split('\n').Count(l => l.StartsWith("Loading [")));
+		Assert.Contains("no object Loading", run.Output);
+		Assert.Contains("no object Objects", run.Output);
+	}
+
+	[Fact]
+	public void ParticleOnThePlayerLeavesSplattersUntilDestroyBlood()
+	{
+		Run run = Run.Example("contact particle Blood bike 0.2 0.3\ncontact particle Blood bike 0.1 0.1\ndump bike\n" +
+			"send MainCamera DestroyBlood\ndump bike", "game");
+		Assert.Contains("bike [player_bloody]", run.Output);
+		Assert.Contains("  Splatter(Clone) [blood] (0.2, 0.3, -0.1)", run.Output);
+		Assert.Matches("sprite=bl_[1-4] order=0", run.Output);
+		Assert.Matches("sprite=bl_[1-4] order=1", run.Output);
+		Assert.Equal(2, run.Output.Split('\n').Count(l => l.Contains("Splatter(Clone)")));
+	}
+
+	// 45000 plays the bmx sound (at 0.75: no receiver here to show it), -15000 the wheel sound,
+	// exactly 30000 nothing; a break plays the bmx sound and the wheel becomes pl_dead.
+	[Fact]
+	public void HitSoundsFollowTheJointForce()
+	{
+		Run run = Run.Example("contact force wheel 0 45000\ncontact enter wheel bike\ncontact force wheel -15000 100\ncontact enter wheel bike\n" +
+			"contact force wheel 30000 0\ncontact enter wheel bike\ncontact break wheel\ncontact particle Blood wheel 0 0\ndump wheel", "game");
+		string[] sounds = run.Output.Split('\n').Where(l => l.StartsWith("[Error] SendMessage hit_")).ToArray();
+		Assert.Equal(new[] { "hit_bmx_sound", "hit_wheel_sound", "hit_bmx_sound" }, sounds.Select(l => l.Split(' ')[2]));
+		Assert.Contains("wheel [bloody_dead]", run.Output);
+		Assert.Contains("hj=null", run.Output);
+	}
+
+	[Fact]
+	public void FinishFiresOnceForThePlayer()
+	{
+		// A level that starts running, with the player (bike and wheel) on the finish.
+		Run run = new Run();
+		Directory.CreateDirectory(run.File("levels"));
+		File.WriteAllBytes(run.File("levels/fin"), LZMAtools.CompressByteArrayToLZMAByteArray(
+			Encoding.UTF8.GetBytes("{\"player\":{\"x\":0,\"y\":0},\"fin\":{\"x\":0,\"y\":0},\"start_on\":true}")));
+		Run.Example("level fin x\nscene game\ntick 1", "menu", again: run);
+		Assert.Equal(1, run.Output.Split('\n').Count(l => l.StartsWith("[Error] SendMessage Finish_level")));
+	}
+}
