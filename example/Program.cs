@@ -128,16 +128,18 @@ public static class Program
 		return true;
 	}
 
-	// contact enter|stay|exit A B: a collision; contact particle A B X Y: a particle of A's system
+	// contact enter|stay|exit A B: a collision; contact trigger A B: A moves into B's trigger;
+	// contact particle A B X Y: a particle of A's system
 	// hits B at X,Y; contact force A FX FY: the reaction force of A's joint; contact break A.
 	static void Contact(string[] w)
 	{
 		bool joint = w[1] == "force" || w[1] == "break";
-		GameObject a = GameObject.Find(w[2]), b = joint ? null : GameObject.Find(w[3]);
+		GameObject a = Named(w[2]), b = joint ? null : Named(w[3]);
 		if (a == null || !joint && b == null) { System.Console.WriteLine("no object " + (a == null ? w[2] : w[3])); return; }
 		switch (w[1])
 		{
 			case "enter": case "stay": case "exit": Host.Collide(char.ToUpper(w[1][0]) + w[1].Substring(1), a, b); break;
+			case "trigger": Host.Touch(a, b); break;
 			case "particle": Host.ParticleHit(a.GetComponent<ParticleSystem>(), b, new Vector3(F(w[4]), F(w[5]), 0)); break;
 			case "force": a.GetComponent<Joint2D>().reactionForce = new Vector2(F(w[3]), F(w[4])); break;
 			case "break": Host.BreakJoint(a.GetComponent<Joint2D>()); break;
@@ -146,6 +148,14 @@ public static class Program
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	// NAME, or NAME:N for the N-th active object of that name.
+	static GameObject Named(string name)
+	{
+		string[] p = name.Split(':');
+		return Host.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+			.Where(g => g.name == p[0]).Skip(p.Length > 1 ? int.Parse(p[1]) - 1 : 0).FirstOrDefault();
+	}
 
 	// An object of the scene when the method takes one (as a UI event wired to it), a number when
 	// it reads as one, else the words.

@@ -66,6 +66,8 @@ public static class Scenes
 
 	static GameObject Camera()
 	{
+		GameObject music = Make("Music");
+		music.AddComponent<Music>().sources = new[] { music.AddComponent<AudioSource>(), music.AddComponent<AudioSource>(), music.AddComponent<AudioSource>() };
 		Make("LeanTouch").AddComponent<Lean.LeanTouch>();
 		GameObject camera = Make("MainCamera");
 		camera.tag = "MainCamera";
@@ -230,6 +232,7 @@ public static class Scenes
 			return;
 		}
 		Console(Make("ConsoleCanvas").transform);
+		camera.AddComponent<LevelTimer>();
 		// The blood spray, and the player's sprites and wheel, hinged to the bike, with its hit sounds.
 		GameObject blood = Make("Blood");
 		blood.AddComponent<ParticleSystem>();

@@ -51,4 +51,106 @@ public class TriggerAct : MonoBehaviour
 	public float tr_fix;
 	public float tr_fix_coll;
 	public Vector2 tr_xy;
+
+	bool armed;
+	Vector3 start_pos;
+	Vector3 start_rot;
+
+	// Arms the trigger: the player's first contact fires it.
+	void ActivateStart()
+	{
+		armed = true;
+		if (target_obj)
+		{
+			start_pos = target_obj.transform.position;
+			start_rot = target_obj.transform.eulerAngles;
+		}
+	}
+
+	// Always active: fires at once.
+	void ActivateSt()
+	{
+		Fire();
+	}
+
+	void OnCollisionEnter2D(Collision2D col)
+	{
+		Touch(col.gameObject);
+	}
+
+	void OnTriggerEnter2D(Collider2D col)
+	{
+		Touch(col.gameObject);
+	}
+
+	void Touch(GameObject other)
+	{
+		if (!armed || !other.tag.Contains("player"))
+		{
+			return;
+		}
+		if (tr_once != 0)
+		{
+			armed = false;
+		}
+		Invoke("Fire", tr_delay);
+	}
+
+	// Applies each kind of the switch that is on.
+	void Fire()
+	{
+		if (obj_activate && target_obj)
+		{
+			if (tr_mass > 0)
+			{
+				Rigidbody2D body = target_obj.GetComponent<Rigidbody2D>() ? target_obj.GetComponent<Rigidbody2D>() : target_obj.gameObject.AddComponent<Rigidbody2D>();
+				body.bodyType = RigidbodyType2D.Dynamic;
+				body.mass = tr_mass;
+			}
+			// Relative moves and turns from where the target is; otherwise from where it was armed.
+			Transform t = target_obj.transform;
+			Vector3 pos = tr_relative != 0 ? t.position : start_pos;
+			Vector3 rot = tr_relative != 0 ? t.eulerAngles : start_rot;
+			t.position = pos + new Vector3(tr_movx, tr_movy, 0);
+			t.eulerAngles = rot + new Vector3(0, 0, tr_rot);
+		}
+		if (mission_activate)
+		{
+			Camera.main.SendMessage("MissionComplete", tr_mission);
+		}
+		if (checkpoint_activate)
+		{
+			Camera.main.SendMessage("CheckpointComplete", transform.position);
+		}
+		if (weather_activate)
+		{
+			Camera.main.SendMessage("Rain", (int)tr_rain);
+			Camera.main.SendMessage("Lightning", (int)tr_lightning);
+			Camera.main.SendMessage("Intensity", (int)tr_weather);
+		}
+		if (cam_activate)
+		{
+			Camera.main.SendMessage("Cinemachine_off", tr_follow != 0);
+			if (tr_follow == 0)
+			{
+				GB.CameraFollowOff = true;
+				Camera.main.transform.position = tr_cam_pos;
+			}
+		}
+		if (sound_activate)
+		{
+			AudioSource source = GetComponent<AudioSource>() ? GetComponent<AudioSource>() : gameObject.AddComponent<AudioSource>();
+			source.volume = tr_sound_v;
+			source.Play();
+		}
+		if (fix_activate && target_obj)
+		{
+			Rigidbody2D body = target_obj.GetComponent<Rigidbody2D>();
+			if (body)
+			{
+				body.bodyType = RigidbodyType2D.Static;
+			}
+			target_obj.transform.position = new Vector3(tr_xy.x, tr_xy.y, target_obj.transform.position.z);
+		}
+	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -46,12 +47,14 @@ public class BehaviourTests
 	[Fact]
 	public void FinishFiresOnceForThePlayer()
 	{
-		// A level that starts running, with the player (bike and wheel) on the finish.
+		// A level that starts running, with the player (bike and wheel) on the finish; a community
+		// finish posts its time, once a finish.
 		Run run = new Run();
 		Directory.CreateDirectory(run.File("levels"));
 		File.WriteAllBytes(run.File("levels/fin"), LZMAtools.CompressByteArrayToLZMAByteArray(
 			Encoding.UTF8.GetBytes("{\"player\":{\"x\":0,\"y\":0},\"fin\":{\"x\":0,\"y\":0},\"start_on\":true}")));
-		Run.Example("level fin x\nscene game\ntick 1", "menu", again: run);
-		Assert.Equal(1, run.Output.Split('\n').Count(l => l.StartsWith("[Error] SendMessage Finish_level")));
+		Run.Example("level fin x community\nscene game\ntick 1\ncontact trigger bike Finish", "menu",
+			new Dictionary<string, string> { ["GAME_LOGIN"] = "finisher" }, run);
+		Assert.Equal(1, run.Output.Split('\n').Count(l => l.StartsWith("sav time")));
 	}
 }

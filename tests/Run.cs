@@ -44,9 +44,10 @@ public class Run
 
 	// Runs the example inside the test, in a load context of its own, so that the test's own calls
 	// (an Action given a lookup of the game's types) can set what no command sets.
-	public static Run InProcess(params object[] steps)
+	public static Run InProcess(params object[] steps) { return InProcess(null, "editor", steps); }
+	public static Run InProcess(Run again, string scene, params object[] steps)
 	{
-		Run run = new Run();
+		Run run = again ?? new Run();
 		Context context = new Context();
 		Type program = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Example.dll")).GetType("Program");
 		Func<string, Type> game = name => context.LoadFromAssemblyName(new AssemblyName("Game")).GetType(name);
@@ -56,7 +57,7 @@ public class Run
 		Environment.SetEnvironmentVariable("GAME_DATA", run.Data);
 		try
 		{
-			program.GetMethod("Start").Invoke(null, new object[] { "editor" });
+			program.GetMethod("Start").Invoke(null, new object[] { scene });
 			foreach (object step in steps)
 			{
 				if (step is Action<Func<string, Type>> call) call(game);

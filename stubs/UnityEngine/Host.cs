@@ -80,6 +80,13 @@ namespace UnityEngine
 			b.SendMessage("OnCollision" + phase + "2D", new Collision2D(a, a.GetComponent<Collider2D>()), SendMessageOptions.DontRequireReceiver);
 		}
 
+		// A moves into B's trigger: both hear OnTriggerEnter2D.
+		public static void Touch(GameObject a, GameObject b)
+		{
+			a.SendMessage("OnTriggerEnter2D", b.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
+			b.SendMessage("OnTriggerEnter2D", a.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
+		}
+
 		// A particle of the system hits the object at the point: both hear OnParticleCollision.
 		public static void ParticleHit(ParticleSystem system, GameObject other, Vector3 point)
 		{

@@ -1,0 +1,78 @@
+using System.IO;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// Game: playing a level made in the editor, its switches, missions and best times.
+public class GameTests
+{
+	// Three boxes with an object, a mission and a checkpoint switch above them, a light and a text;
+	// mission 0 counts 2 contacts for 7 coins, mission 1 is a time of 30 s for 3 coins. The level
+	// starts running, as the settings panel's start switch would have it.
+	static Run Quest()
+	{
+		string boxes = "", switches = "", links = "";
+		foreach (var (x, kind) in new[] { (150, "object"), (550, "mission"), (950, "checkpoint") })
+		{
+			boxes += $"click Button_box\ndown {x - 30} 100\ndrag {x + 30} 160\nup {x + 30} 160\n";
+			switches += $"click Button_switch_{kind}\ndown {x} 620\ntick 0.2\nup {x} 620\n";
+			links += $"down {x - 40} 80\ndrag {x + 40} 460\ndrag {x + 40} 460\nup {x + 40} 460\nclick Button_physic\n";
+		}
+		return Run.InProcess("type quest\nclick KeyboardEnter", Run.Set("GB", "DR2Free", 0), Run.Set("GB", "start_on", true),
+			boxes + "click Button_light\ndown 1180 400\ntick 0.2\nup 1180 400\nclick Button_text\ndown 1180 200\ntick 0.2\nup 1180 200\n" +
+			switches + "tick 0.6\nclick Button_move\n" + links + "send MainCamera AddMission\nsend MainCamera AddMission",
+			Run.Set("GB", "index_m", 0), "send MainCamera set_mission_text touch twice\nsend MainCamera set_mission_tip 1\n" +
+			"send MainCamera set_mission_N 2\nsend MainCamera set_mission_C 7",
+			Run.Set("GB", "index_m", 1), "send MainCamera set_mission_text be quick\nsend MainCamera set_mission_time 30\n" +
+			"send MainCamera set_mission_C 3\nkey Space\ntick 4");
+	}
+
+	static JObject Best(Run run, string name)
+	{
+		return JObject.Parse(Encoding.UTF8.GetString(LZMAtools.DecompressLZMAByteArrayToByteArray(File.ReadAllBytes(run.File("best/" + name)))));
+	}
+
+	[Fact]
+	public void GameBuildsTheLevelAndItsMissionList()
+	{
+		Run run = Run.Example("level quest x PlayGame\nscene game\ndump Objects\ndump Special\ndump parMission", "menu", again: Quest());
+		Assert.DoesNotContain("[Exception]", run.Output);
+		Assert.Contains("Visible=False id=8 text_size=50", run.Output);
+		Assert.Contains("Visible=False id=4 intensity=1", run.Output);
+		Assert.Contains("obj_activate=True", run.Output);
+		Assert.Contains("mission_activate=True tr_mission=0", run.Output);
+		Assert.Contains("text=\"0 / 2\"", run.Output);
+		Assert.Contains("text=\"00:30:000\"", run.Output);
+		Assert.True(File.Exists(run.File("best/quest")));
+	}
+
+	[Fact]
+	public void MissionsCompleteAndTheFinishSavesTheBestTime()
+	{
+		Run run = Run.Example("level quest x PlayGame\nscene game\ncontact enter b:2 bike\ncontact enter b:2 bike\ndump TextCoin\n" +
+			"tick 12\ncontact trigger bike Finish\ndump TextCoin\nscene game\ndump BestText", "menu", again: Quest());
+		Assert.Contains("TextCoin [Untagged] (0, 0, 0)\n  - Text text=\"7\"", run.Output);
+		Assert.Contains("TextCoin [Untagged] (0, 0, 0)\n  - Text text=\"10\"", run.Output);
+		JObject best = Best(run, "quest");
+		Assert.InRange((float)best["b"], 12f, 12.2f);
+		Assert.Equal(2, (int)best["lev_progress"][0]["n"]);
+		Assert.Contains("BestText [Untagged] (0, 0, 0)\n  - Text text=\"00:12:", run.Output);
+	}
+
+	[Fact]
+	public void ChallengeFinishShowsTheMedal()
+	{
+		Run run = Run.Example("level quest x PlayChallenge\nscene game\ncontact trigger bike Finish\ndump Text_medal_finEnd", "menu", again: Quest());
+		Assert.Contains("Text_medal_finEnd [Untagged]", run.Output);
+		Assert.Contains("RawImage texture=n1", run.Output);
+	}
+
+	[Fact]
+	public void RestartAfterACheckpointPutsThePlayerAtIt()
+	{
+		Run run = Run.InProcess(Quest(), "menu", "level quest x PlayGame\nscene game\ncontact enter b:3 bike\ntick 1",
+			Run.Set("GB", "Restart", true), "scene game\ndump Player0");
+		Assert.DoesNotContain("[Exception]", run.Output);
+		Assert.Contains("Player0 [player] (4.3055, -3.194, 0)", run.Output);
+	}
+}
