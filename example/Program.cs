@@ -88,9 +88,9 @@ public static class Program
 				Host.Frame();
 				break;
 			case "click":
-				Button button = Host.FindActive<Button>(w[1]);
-				if (button == null || !button.isActiveAndEnabled) System.Console.WriteLine("no button " + w[1]);
-				else if (!button.interactable) System.Console.WriteLine("button " + w[1] + " is not interactable");
+				Button button = Host.FindActive<Button>(rest);
+				if (button == null || !button.isActiveAndEnabled) System.Console.WriteLine("no button " + rest);
+				else if (!button.interactable) System.Console.WriteLine("button " + rest + " is not interactable");
 				else button.onClick.Invoke();
 				Host.Frame();
 				break;

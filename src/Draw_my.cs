@@ -650,11 +650,11 @@ public partial class Draw_my : MonoBehaviour
 		if (sav_object)
 		{
 			int m = 0;
-			// Cuts the mission list from group files: the -1 includes its leading comma, and +2
-			// stops before the root's closing brace. Nothing is cut when the pattern is not found.
-			m = ss2.IndexOf("\"m\":[{\"m\":")-1;
+			// Cuts the mission list (the root's last "m" list) from group files: the -1 includes its
+			// leading comma, and +1 stops at the comma before "player".
+			m = ss2.LastIndexOf("\"m\":[")-1;
 			int n = 0;
-			n = ss2.IndexOf("}]}")+2;
+			n = ss2.IndexOf("],\"player\"")+1;
 			if (m > 0)
 			{
 				ss2 = ss2.Remove(m, n - m);

@@ -64,10 +64,12 @@ namespace UnityEngine
 			else Debug.Log("no input field has the focus");
 		}
 
-		// The active component of that type on the object of that name.
+		// The active component of that type on the object of that name, else the first whose label
+		// (a Text under it, shown or not) reads so: entries cloned from one prefab share a name.
 		public static T FindActive<T>(string name) where T : Component
 		{
-			return FindAll<T>().FirstOrDefault(c => c.name == name);
+			List<T> all = FindAll<T>();
+			return all.FirstOrDefault(c => c.name == name) ?? all.FirstOrDefault(c => c.GetComponentInChildren<UI.Text>(true)?.text == name);
 		}
 
 		public static IEnumerable<GameObject> Roots() { return roots.ToList(); }
