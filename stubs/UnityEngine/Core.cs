@@ -333,6 +333,8 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_Parent) return;
+			// A transform can't go under itself or its own child.
+			for (Transform t = p; t != null; t = t.m_Parent) if (t == this) return;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			bool was = gameObject.activeInHierarchy;
