@@ -97,6 +97,7 @@ public static class Scenes
 		GameObject[] players = Players(camera);
 		camera.AddComponent<AddObjects>();
 		camera.AddComponent<PointMarker>();
+		camera.AddComponent<ColorPanel>();
 		Draw_my draw = camera.AddComponent<Draw_my>();
 		draw.MainCamera = camera.GetComponent<Camera>();
 		draw.inputCamera = draw.MainCamera;
@@ -149,6 +150,11 @@ public static class Scenes
 			go.AddComponent<Text>();
 			buttons.Add(go.AddComponent<Button>());
 		}
+		// The copy menu's buttons call the editor, as the scene wires them.
+		buttons.First(b => b.name == "Button_copy").onClick.AddListener(draw.CopyObject);
+		buttons.First(b => b.name == "Button_paste").onClick.AddListener(draw.PasteObject);
+		buttons.First(b => b.name == "Button_join").onClick.AddListener(draw.ParentObjects);
+		buttons.First(b => b.name == "Button_group").onClick.AddListener(draw.GroupObjects);
 		buttons.First(b => b.name == "Button_draw").GetComponent<Image>().sprite = Art("polygon");
 		buttons.First(b => b.name == "Button_switch").GetComponent<Image>().sprite = Art("switch_obj");
 		draw.ColorButton = buttons.First(b => b.name == "Button_color").GetComponent<Image>();

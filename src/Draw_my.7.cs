@@ -129,6 +129,17 @@
           }
         }
 
+        // Scale: the selection's half diagonal grows with the finger's distance from Centr; the
+        // grid snaps it to whole grid steps.
+        if(finger.IsOverGui == false & fingersCount == 0 & GB.tool == "scale" & draw_line == true & object_sel.Count > 0) {
+          hypotenuse2 = hypotenuse * Vector2.Distance(Centr.transform.position, Camera.main.ScreenToWorldPoint(Input.mousePosition)) / distance_st;
+          if(GB.Grid_on) {
+            hypotenuse2 = Mathf.Max(1, Mathf.Round(hypotenuse2 / GB.Grid)) * GB.Grid;
+          }
+          Centr.transform.localScale = sav_scale * (hypotenuse2 / hypotenuse);
+          update_line_mes();
+        }
+
           //select obj mouse------------------------------------
            
           if(AddPoint == 0 & finger.IsOverGui == false & Drag.dragging == false & fingersCount == 0 & draw_line == true & GB.tool == "select") {

@@ -163,7 +163,7 @@ public partial class Draw_my : MonoBehaviour
                 new_object();
             }
 
-            if (Input.GetKeyDown(KeyCode.M) & !PauseMenu.activeSelf)
+            if (Input.GetKeyDown(KeyCode.M) & !PauseMenu.activeSelf & !Input.GetKey(KeyCode.LeftControl) & !Input.GetKey(KeyCode.RightControl))
             {
                 load_objectF();
             }
@@ -243,8 +243,7 @@ public partial class Draw_my : MonoBehaviour
                 }
             }
 
-            // Ctrl+M pastes the objects held under CopyObj, centred on the camera. The same frame
-            // also runs the plain M handler above.
+            // Ctrl+M pastes the objects held under CopyObj, centred on the camera.
             if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl))
             {
                 if (Input.GetKeyDown(KeyCode.M))

@@ -1,14 +1,80 @@
 using UnityEngine;
+using Lean;
 
 /// <summary>
 /// On the editor camera: the markers of the shape being drawn or edited (GB.Rage). Each spline point
 /// n has "Point n" with its handles "HandleIn n" and "HandleOut n", all tagged "point";
-/// GB.pointMarker holds the Point markers by index.
+/// GB.pointMarker holds the Point markers by index. A marker dragged moves its point or handle.
 /// </summary>
 public class PointMarker : MonoBehaviour
 {
 	static readonly Color point_color = new Color(1, 1, 1, 1);
 	static readonly Color handle_color = new Color(0.3f, 0.7f, 1, 1);
+	GameObject dragged;
+
+	void OnEnable()
+	{
+		LeanTouch.OnFingerDown += OnFingerDown;
+		LeanTouch.OnFingerDrag += OnFingerDrag;
+		LeanTouch.OnFingerUp += OnFingerUp;
+	}
+
+	void OnDisable()
+	{
+		LeanTouch.OnFingerDown -= OnFingerDown;
+		LeanTouch.OnFingerDrag -= OnFingerDrag;
+		LeanTouch.OnFingerUp -= OnFingerUp;
+	}
+
+	// A finger put down on a marker takes it, a Point before the handles lying on it.
+	void OnFingerDown(LeanFinger finger)
+	{
+		dragged = null;
+		if (finger.IsOverGui || Draw_my.AddPoint != 1)
+		{
+			return;
+		}
+		foreach (RaycastHit2D hit in Physics2D.GetRayIntersectionAll(Camera.main.ScreenPointToRay(finger.ScreenPosition)))
+		{
+			if (hit.transform.CompareTag("point") && (dragged == null || hit.transform.name.StartsWith("Point")))
+			{
+				dragged = hit.transform.gameObject;
+			}
+		}
+		if (dragged != null && dragged.name.StartsWith("Point"))
+		{
+			SendMessage("SelectPoint", dragged);
+		}
+	}
+
+	// The taken point or handle follows the finger's point on the drawing plane.
+	void OnFingerDrag(LeanFinger finger)
+	{
+		if (dragged == null)
+		{
+			return;
+		}
+		int n = int.Parse(dragged.name.Substring(dragged.name.IndexOf(' ') + 1));
+		if (dragged.name.StartsWith("Point"))
+		{
+			GB.Rage.SetPoint(n, GB.Rage.transform.InverseTransformPoint(Draw_my.mousePos));
+		}
+		if (dragged.name.StartsWith("HandleIn"))
+		{
+			GB.Rage.SetInControlPositionWorldSpace(n, Draw_my.mousePos);
+		}
+		if (dragged.name.StartsWith("HandleOut"))
+		{
+			GB.Rage.SetOutControlPositionWorldSpace(n, Draw_my.mousePos);
+		}
+		refreshEdit(dragged.transform);
+		SendMessage("update_line_mes");
+	}
+
+	void OnFingerUp(LeanFinger finger)
+	{
+		dragged = null;
+	}
 
 	// 1: a new shape, whose first point gets its markers; 2: an opened shape, every point gets them.
 	void StartObj(int tip)
