@@ -68,6 +68,32 @@ public class GameTests
 	}
 
 	[Fact]
+	public void BuiltInLevelLoadsFromResources()
+	{
+		Run run = Run.Example("level first_hill playgame PlayGame\nscene game\ndump Objects", "menu");
+		Assert.DoesNotContain("[Exception]", run.Output);
+		Assert.Contains("  b [drag] (0.13899994, -3.056, 0)", run.Output);
+	}
+
+	// A weather and a camera switch on two boxes: their contacts send the weather to Weather, and
+	// turn the follow camera off for the switch's view.
+	[Fact]
+	public void WeatherAndCameraSwitchesFire()
+	{
+		Run run = Run.InProcess("type storm\nclick KeyboardEnter", Run.Set("GB", "DR2Free", 0), Run.Set("GB", "start_on", true),
+			"click Button_box\ndown 120 100\ndrag 180 160\nup 180 160\nclick Button_box\ndown 520 100\ndrag 580 160\nup 580 160\n" +
+			"click Button_switch_weather\ndown 150 620\ntick 0.2\nup 150 620\nclick Button_switch_camera\ndown 550 620\ntick 0.2\nup 550 620\n" +
+			"tick 0.6\nclick Button_move\ndown 110 80\ndrag 190 460\ndrag 190 460\nup 190 460\nclick Button_physic\n" +
+			"down 510 80\ndrag 590 460\ndrag 590 460\nup 590 460\nclick Button_physic\nkey Space\ntick 4");
+		Run.Example("level storm x PlayGame\nscene game\ncontact enter b:1 bike\ncontact enter b:2 bike\ndump CinemachineObj\ndump MainCamera", "menu", again: run);
+		Assert.Contains("  IntRain: 0", run.Output);
+		Assert.Contains("  IntLightning: 0", run.Output);
+		Assert.Contains("  IntensitySliderChanged: 0", run.Output);
+		Assert.Contains("CinemachineObj (inactive)", run.Output);
+		Assert.Contains("MainCamera [MainCamera] (0, 0, -1)", run.Output);
+	}
+
+	[Fact]
 	public void RestartAfterACheckpointPutsThePlayerAtIt()
 	{
 		Run run = Run.InProcess(Quest(), "menu", "level quest x PlayGame\nscene game\ncontact enter b:3 bike\ntick 1",
