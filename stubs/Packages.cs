@@ -13,13 +13,7 @@ namespace TMPro
 	{
 		TopLeft = 257,
 		Top = 258,
-		TopRight = 260,
-		Left = 513,
-		Center = 514,
-		Right = 516,
-		BottomLeft = 1025,
-		Bottom = 1026,
-		BottomRight = 1028
+		TopRight = 260
 	}
 
 	// A 3D text; its MeshRenderer takes the sorting layer and order.

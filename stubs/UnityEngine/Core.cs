@@ -291,7 +291,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 		public int GetSiblingIndex() { return m_Parent != null ? m_Parent.children.IndexOf(this) : Host.roots.IndexOf(gameObject); }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		static float frameDelta;
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float fixedDeltaTime = Host.FrameTime;
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime * m_TimeScale : frameDelta * m_TimeScale; } }
 		public static float timeScale { get { return m_TimeScale; } set { m_TimeScale = Math.Max(0, value); } }
@@ -40,7 +39,6 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition { get; internal set; }
 		internal static bool mouseHeld;
-		static bool mouseWasHeld;
 		internal static List<KeyCode> pressed = new List<KeyCode>();
 		static HashSet<KeyCode> down = new HashSet<KeyCode>();
 		// The buttons of Unity's default input settings and the project's own up and down.
@@ -57,8 +55,7 @@ namespace UnityEngine
 			down = new HashSet<KeyCode>(pressed);
 			pressed.Clear();
 		}
-		internal static void EndFrame() { mouseWasHeld = mouseHeld; }
-		internal static void Reset() { pressed.Clear(); down.Clear(); mouseHeld = mouseWasHeld = false; mousePosition = Vector3.zero; }
+		internal static void Reset() { pressed.Clear(); down.Clear(); mouseHeld = false; mousePosition = Vector3.zero; }
 
 		// A key pressed in a frame is down and held for that frame.
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -66,8 +63,6 @@ namespace UnityEngine
 		public static bool GetButtonDown(string buttonName) { return buttons.TryGetValue(buttonName, out KeyCode[] keys) && keys.Any(down.Contains); }
 		public static float GetAxis(string axisName) { return 0; }
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseHeld && !mouseWasHeld; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !mouseHeld && mouseWasHeld; }
 	}
 
 	public static class Screen
@@ -78,7 +73,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public Color backgroundColor;
 		public RenderTexture targetTexture;
@@ -134,7 +128,6 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Write(message?.ToString() ?? "Null", "", LogType.Log); }
-		public static void LogWarning(object message) { Write(message?.ToString() ?? "Null", "", LogType.Warning); }
 		public static void LogError(object message) { Write(message?.ToString() ?? "Null", "", LogType.Error); }
 		public static void LogException(Exception exception) { Write(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception); }
 
@@ -165,6 +158,5 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { return Prefs.TryGetValue(key, out object v) ? Convert.ToInt32(v) : defaultValue; }
 		public static void SetInt(string key, int value) { Store(key, value); }
 		public static void DeleteAll() { Prefs.Clear(); File.Delete(FilePath); }
-		internal static void Reload() { prefs = null; }
 	}
 }

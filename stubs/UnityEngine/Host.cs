@@ -40,7 +40,6 @@ namespace UnityEngine
 			StepCoroutines(true);
 			FlushDestroys();
 			SceneManager.EndOfFrame();
-			Input.EndFrame();
 		}
 
 		// Runs the player loop for the given seconds of real time.

@@ -539,22 +539,12 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		[NonSerialized] bool m_Playing;
-
 		public float volume = 1;
 		public AudioClip clip;
 
-		public bool isPlaying { get { return m_Playing; } }
+		public void Play() { }
 
-		public void Play()
-		{
-			m_Playing = true;
-		}
-
-		public void Stop()
-		{
-			m_Playing = false;
-		}
+		public void Stop() { }
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{

@@ -179,7 +179,6 @@ namespace UnityEngine.UI
 
 		public string text = "";
 
-		public bool isFocused { get { return focused == this; } }
 
 		public void Select()
 		{
