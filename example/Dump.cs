@@ -29,7 +29,7 @@ public static class Dump
 		foreach (Component c in t.GetComponents<Component>())
 		{
 			if (c is Transform) continue;
-			Console.WriteLine(pad + "  - " + c.GetType().Name + Fields(c));
+			Console.WriteLine(pad + "  - " + c.GetType().Name + (c is Behaviour b && !b.enabled ? " (disabled)" : "") + Fields(c));
 		}
 		foreach (Transform ch in t) Write(ch, depth + 1);
 	}
@@ -45,7 +45,7 @@ public static class Dump
 		if (engine && !(c is MonoBehaviour)) return "";
 		// A store asset's script shows only what differs from a new one.
 		object fresh = engine ? Activator.CreateInstance(c.GetType()) : null;
-		var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
+		var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)
 			.Where(f => fresh == null || Show(f.GetValue(c)) != Show(f.GetValue(fresh)))
 			.Select(f => f.Name + "=" + Show(f.GetValue(c)));
 		return " " + string.Join(" ", fields);

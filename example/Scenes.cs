@@ -256,6 +256,24 @@ public static class Scenes
 			hit.player = player;
 			hit.hj = wheel.AddComponent<HingeJoint2D>();
 			hit.hj.connectedBody = bike.GetComponent<Rigidbody2D>();
+			// The ground sensors, the wheels' contact flags, and the rider: a joint that gives way, an
+			// animated, shadowed body and a bone that follows it.
+			foreach (Type type in new[] { typeof(coliss_jump), typeof(coliss_jump_zad) })
+			{
+				GameObject sensor = Make(type.Name, player.transform);
+				sensor.AddComponent(type);
+				sensor.AddComponent<PolygonCollider2D>().isTrigger = true;
+			}
+			wheel.AddComponent<colission>();
+			bike.AddComponent<colission_zad>();
+			GameObject body = Make("body", player.transform);
+			body.AddComponent<SpriteRenderer>();
+			body.AddComponent<CastAndReceiveShads>();
+			body.AddComponent<Animator>();
+			body.AddComponent<animstop>();
+			body.AddComponent<FixedJoint2D>();
+			body.AddComponent<br_force>().breakForce = 5000;
+			Make("bone", player.transform).AddComponent<BoneParent>().target = body;
 		}
 		game.Objects = Make("Objects");
 		game.Special = Make("Special");

@@ -57,4 +57,24 @@ public class BehaviourTests
 			new Dictionary<string, string> { ["GAME_LOGIN"] = "finisher" }, run);
 		Assert.Equal(1, run.Output.Split('\n').Count(l => l.StartsWith("sav time")));
 	}
+
+	// A running level with one box: the ground sensor counts it, the wheel flags a drag contact, and
+	// the rider's joint gives way past its break force.
+	[Fact]
+	public void SensorsAndJointsFollowTheirContacts()
+	{
+		Run run = new Run();
+		Directory.CreateDirectory(run.File("levels"));
+		string point = "{\"point\":{\"x\":X,\"y\":Y,\"z\":0}}";
+		string box = "{\"t\":\"b\",\"n\":1,\"v\":[" + string.Join(",", new[] { "-1,-1", "1,-1", "1,1", "-1,1" }
+			.Select(p => point.Replace("X", p.Split(',')[0]).Replace("Y", p.Split(',')[1]))) + "]}";
+		File.WriteAllBytes(run.File("levels/run"), LZMAtools.CompressByteArrayToLZMAByteArray(
+			Encoding.UTF8.GetBytes("{\"obj\":[" + box + "],\"player\":{\"x\":0,\"y\":5},\"fin\":{\"x\":9,\"y\":9},\"start_on\":true}")));
+		Run.Example("level run x\nscene game\ncontact trigger b coliss_jump\ncontact stay wheel b\ncontact force body 4000 0\ntick 0.1\n" +
+			"dump Player0\ncontact force body 6000 0\ntick 0.1\ndump body", "menu", again: run);
+		Assert.Contains("coliss_jump Ncontacts=1 isGrounded=True", run.Output);
+		Assert.Contains("colission isColl=1", run.Output);
+		Assert.Contains("  - FixedJoint2D\n", run.Output);
+		Assert.Contains("  - FixedJoint2D (disabled)", run.Output);
+	}
 }
