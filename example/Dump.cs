@@ -37,7 +37,7 @@ public static class Dump
 	static string Fields(Component c)
 	{
 		if (c is UnityEngine.UI.Text text) return " text=\"" + text.text + "\"";
-		if (c is UnityEngine.UI.Image image) return " sprite=" + Show(image.sprite) + " enabled=" + image.enabled;
+		if (c is UnityEngine.UI.Image image) return " sprite=" + Show(image.sprite);
 		if (c is UnityEngine.UI.InputField field) return " text=\"" + field.text + "\"";
 		if (c is SpriteRenderer sprite) return " sprite=" + Show(sprite.sprite) + " order=" + sprite.sortingOrder;
 		if (c is CanvasGroup group) return " alpha=" + group.alpha;

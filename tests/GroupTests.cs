@@ -36,7 +36,7 @@ public class GroupTests
 	{
 		Run run = Run.Example(Saved + "click Button_objects\ndump MenuAddObjects");
 		string menu = run.Output.Substring(run.Output.LastIndexOf("MenuAddObjects [Untagged]"));
-		Assert.Contains("obj_standart [Untagged] (0, 0, 0)\n    AddObjects(Clone) [Untagged] (0, 0, 0)\n      - Image sprite=null enabled=False\n" +
+		Assert.Contains("obj_standart [Untagged] (0, 0, 0)\n    AddObjects(Clone) [Untagged] (0, 0, 0)\n      - Image (disabled) sprite=null\n" +
 			"      - Button \n      Preview [Untagged] (0, 0, 0)\n        - RawImage texture=rocks\n      Name (inactive) [Untagged] (0, 0, 0)\n" +
 			"        - Text text=\"rocks\"\n  obj_my [Untagged] (0, 0, 0)\n    AddObjects(Clone)", menu);
 		// The user's preview is the loaded PNG, a texture of no name.
