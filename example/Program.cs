@@ -91,7 +91,8 @@ public static class Program
 				Button button = Host.FindActive<Button>(rest);
 				if (button == null || !button.isActiveAndEnabled) System.Console.WriteLine("no button " + rest);
 				else if (!button.interactable) System.Console.WriteLine("button " + rest + " is not interactable");
-				else button.onClick.Invoke();
+				// As in Unity, a listener's exception is logged and the game goes on.
+				else try { button.onClick.Invoke(); } catch (Exception ex) { Debug.LogException(ex); }
 				Host.Frame();
 				break;
 			case "send":
@@ -128,7 +129,7 @@ public static class Program
 		return true;
 	}
 
-	// contact enter|stay|exit A B: a collision; contact trigger A B: A moves into B's trigger;
+	// contact enter|stay|exit A B: a collision; contact trigger|untrigger A B: A moves into or out of B's trigger;
 	// contact particle A B X Y: a particle of A's system
 	// hits B at X,Y; contact force A FX FY: the reaction force of A's joint; contact break A.
 	static void Contact(string[] w)
@@ -140,6 +141,7 @@ public static class Program
 		{
 			case "enter": case "stay": case "exit": Host.Collide(char.ToUpper(w[1][0]) + w[1].Substring(1), a, b); break;
 			case "trigger": Host.Touch(a, b); break;
+			case "untrigger": Host.Touch(a, b, "Exit"); break;
 			case "particle": Host.ParticleHit(a.GetComponent<ParticleSystem>(), b, new Vector3(F(w[4]), F(w[5]), 0)); break;
 			case "force": a.GetComponent<Joint2D>().reactionForce = new Vector2(F(w[3]), F(w[4])); break;
 			case "break": Host.BreakJoint(a.GetComponent<Joint2D>()); break;

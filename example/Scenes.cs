@@ -93,7 +93,11 @@ public static class Scenes
 
 	static void Editor()
 	{
+		// The camera stands under a rig at the reset depth: the camera views set its local position.
 		GameObject camera = Camera();
+		camera.transform.SetParent(Make("CameraRig").transform, false);
+		camera.transform.parent.position = new Vector3(0, 0, -10);
+		camera.transform.localPosition = Vector3.zero;
 		camera.AddComponent<AudioSource>();
 		camera.AddComponent<RapidBlurEffect>().enabled = false;
 		GameObject[] players = Players(camera);
@@ -168,7 +172,7 @@ public static class Scenes
 		draw.PauseButtons = new[] { "Resume", "Upload", "Rename", "Duplicate", "Delete", "Exit" }
 			.Select(n => ImageButton("Pause" + n, draw.PauseMenu.transform)).ToArray();
 		draw.KeyboardGroup = Make("KeyboardGroup", canvas, false);
-		Add<Text>("KeyboardTitle", draw.KeyboardGroup.transform);
+		draw.KeyboardGroup.AddComponent<Text>(); // its title, "Level Name" or "Object Name"
 		Keyboard keyboard = draw.KeyboardGroup.AddComponent<Keyboard>();
 		keyboard.input = Add<InputField>("KeyboardInput", draw.KeyboardGroup.transform);
 		ImageButton("KeyboardEnter", draw.KeyboardGroup.transform).onClick.AddListener(keyboard.Enter);
@@ -190,9 +194,10 @@ public static class Scenes
 		draw.LevelUpload = Make("LevelUpload", canvas, false);
 		draw.LevelUpload.AddComponent<Image>();
 		buttons.Add(ImageButton("CancelUpload", draw.LevelUpload.transform));
-		buttons.Add(ImageButton("OkayUpload", draw.LevelUpload.transform));
+		Add<Image>("UploadPhoto", draw.LevelUpload.transform);
 		Add<Text>("UploadName", draw.LevelUpload.transform);
 		Add<Text>("UploadLogin", draw.LevelUpload.transform);
+		buttons.Add(ImageButton("OkayUpload", draw.LevelUpload.transform));
 		draw.LevelUploading = Make("LevelUploading", canvas, false);
 		draw.MenuButtons = buttons.ToArray();
 		draw.parMission = Make("parMission", canvas).transform;
@@ -239,6 +244,7 @@ public static class Scenes
 		}
 		Console(Make("ConsoleCanvas").transform);
 		camera.AddComponent<LevelTimer>();
+		camera.AddComponent<adsTimer>();
 		// The blood spray, and the player's sprites and wheel, hinged to the bike, with its hit sounds.
 		GameObject blood = Make("Blood");
 		blood.AddComponent<ParticleSystem>();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -58,8 +59,8 @@ public class BehaviourTests
 		Assert.Equal(1, run.Output.Split('\n').Count(l => l.StartsWith("sav time")));
 	}
 
-	// A running level with one box: the ground sensor counts it, the wheel flags a drag contact, and
-	// the rider's joint gives way past its break force.
+	// A running level with two boxes: the ground sensor counts them in and out, the wheel flags a drag
+	// contact, and the rider's joint gives way past its break force.
 	[Fact]
 	public void SensorsAndJointsFollowTheirContacts()
 	{
@@ -69,12 +70,25 @@ public class BehaviourTests
 		string box = "{\"t\":\"b\",\"n\":1,\"v\":[" + string.Join(",", new[] { "-1,-1", "1,-1", "1,1", "-1,1" }
 			.Select(p => point.Replace("X", p.Split(',')[0]).Replace("Y", p.Split(',')[1]))) + "]}";
 		File.WriteAllBytes(run.File("levels/run"), LZMAtools.CompressByteArrayToLZMAByteArray(
-			Encoding.UTF8.GetBytes("{\"obj\":[" + box + "],\"player\":{\"x\":0,\"y\":5},\"fin\":{\"x\":9,\"y\":9},\"start_on\":true}")));
-		Run.Example("level run x\nscene game\ncontact trigger b coliss_jump\ncontact stay wheel b\ncontact force body 4000 0\ntick 0.1\n" +
-			"dump Player0\ncontact force body 6000 0\ntick 0.1\ndump body", "menu", again: run);
+			Encoding.UTF8.GetBytes("{\"obj\":[" + box + "," + box.Replace("\"n\":1", "\"n\":2") +
+			"],\"player\":{\"x\":0,\"y\":5},\"fin\":{\"x\":9,\"y\":9},\"start_on\":true}")));
+		Run.Example("level run x\nscene game\ncontact trigger b coliss_jump\ncontact trigger b:2 coliss_jump\ncontact untrigger b coliss_jump\n" +
+			"contact stay wheel b\ncontact force body 4000 0\ntick 0.1\ndump Player0\ncontact untrigger b:2 coliss_jump\ndump coliss_jump\n" +
+			"contact force body 6000 0\ntick 0.1\ndump body", "menu", again: run);
 		Assert.Contains("coliss_jump Ncontacts=1 isGrounded=True", run.Output);
+		Assert.Contains("coliss_jump Ncontacts=0 isGrounded=False", run.Output);
 		Assert.Contains("colission isColl=1", run.Output);
 		Assert.Contains("  - FixedJoint2D\n", run.Output);
 		Assert.Contains("  - FixedJoint2D (disabled)", run.Output);
+	}
+
+	// Play counts frames, not seconds: after 18000 frames (360 s) the ad timer is up.
+	[Fact]
+	public void AdTimerIsUpAfter18000FramesOfPlay()
+	{
+		object timer = null;
+		Run.InProcess(null, "menu", "level first_hill playgame PlayGame\nscene game\ntick 370",
+			(Action<Func<string, Type>>)(game => timer = game("GBgame").GetField("ads_timer").GetValue(null)));
+		Assert.Equal(1, timer);
 	}
 }

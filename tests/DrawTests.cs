@@ -24,14 +24,16 @@ public class DrawTests
 		Assert.Contains("KeyboardGroup (inactive)", run.Output);
 	}
 
+	// Delete asks first, then the editor goes on.
 	[Fact]
 	public void KeyboardRenamesAndDuplicatesTheLevel()
 	{
 		Run run = Run.Example("type one\nclick KeyboardEnter\nsend MainCamera rename_level\ntype two\nclick KeyboardEnter\n" +
-			"send MainCamera duplicate_level\ntype three\nclick KeyboardEnter");
+			"send MainCamera duplicate_level\ntype three\nclick KeyboardEnter\nclick Button_delete\ndump MainCamera");
 		Assert.False(File.Exists(run.File("levels/one")));
 		Assert.True(File.Exists(run.File("levels/two")));
 		Assert.True(File.Exists(run.File("levels/three")));
+		Assert.Contains("show_popup: Are you sure want to remove this level? | no |  | yes\nMainCamera [MainCamera]", run.Output);
 	}
 
 	[Fact]

@@ -46,11 +46,14 @@ public class SpecialTests
 	{
 		Run run = Run.InProcess("type kinds\nclick KeyboardEnter", Run.Set("GB", "DR2Free", 0),
 			"click Button_switch_camera\ndown 200 200\ntick 0.2\nup 200 200\nsend MainCamera set_CamMenu\ntick 0.3\ndump MenuCamera\n" +
-			"send MainCamera ResetCamera\ntick 0.5\nclick Button_switch_mission\ndown 400 200\ntick 0.2\nup 400 200\n" +
+			"send MainCamera ResetCamera\ntick 0.5\nsend MainCamera set_CamMenu\ntick 0.3\nclick ButtonAcceptCamera\ntick 0.3\n" +
+			"click Button_switch_mission\ndown 400 200\ntick 0.2\nup 400 200\n" +
 			"click Button_switch_sound\ndown 600 200\ntick 0.2\nup 600 200\nclick Button_switch_checkpoint\ndown 800 200\ntick 0.2\nup 800 200\n" +
 			"click Button_switch_weather\ndown 1000 200\ntick 0.2\nup 1000 200\nclick Button_switch_fix\ndown 1200 200\ntick 0.2\nup 1200 200\n" +
-			"key Space\ntick 4");
+			"click Button_box\ndown 800 200\ndrag 900 300\nup 900 300\nkey Space\ntick 4");
 		Assert.DoesNotContain("MenuCamera (inactive)", run.Output);
+		// The camera view leaves the editor's camera where it was: the box lands right of the centre.
+		Assert.InRange((float)DrawTests.Level(run, "kinds")["obj"].Single()["p"]["x"], 1f, 10f);
 		JObject level = DrawTests.Level(run, "kinds");
 		JArray sw = (JArray)level["sw"];
 		Assert.Equal(new[] { "m", "mi", "so", "ch", "w", "f" }, sw.Select(s => ((JObject)s).Properties().First(p => p.Value is JArray a && a.Count > 0).Name));

@@ -23,4 +23,13 @@ public class StartTests
 		Assert.Contains("  p [drag]", run.Output);
 		Assert.Contains("  b [drag]", run.Output);
 	}
+
+	// A button whose listener throws is logged, and the editor goes on.
+	[Fact]
+	public void ThrowingButtonIsLoggedAndTheEditorGoesOn()
+	{
+		Run run = Run.Example("type a\nclick KeyboardEnter\nsend MainCamera set_CamMenu\ntick 0.3\nclick ButtonAcceptCamera\ndump Centr");
+		Assert.Contains("at Draw_my.AcceptCamera()", run.Output);
+		Assert.Contains("Centr [Untagged]", run.Output);
+	}
 }

@@ -24,7 +24,9 @@ public class UploadTests
 	public void UploadPutsTheLevelOnTheServerOnce()
 	{
 		Run run = new Run();
-		Run.Example(Photo + Upload + Upload, env: Server(run), again: run);
+		Run.Example(Photo + "click Button_upload\ndump LevelUpload\n" + Upload + Upload, env: Server(run), again: run);
+		Assert.Contains("UploadName [Untagged] (0, 0, 0)\n    - Text text=\"hill one\"", run.Output);
+		Assert.Contains("UploadLogin [Untagged] (0, 0, 0)\n    - Text text=\"bob smith\"", run.Output);
 		Assert.True(File.Exists(run.Data + "-server/levels/hill_one"));
 		Assert.True(File.Exists(run.Data + "-server/lev_im/hill_one.jpg"));
 		Assert.Contains("show_popup: Level hill one uploaded successfully", run.Output);

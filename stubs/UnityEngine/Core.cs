@@ -196,8 +196,11 @@ namespace UnityEngine
 		public Component GetComponent(Type t) { return m_GameObject.GetComponent(t); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		// The called object is searched whatever its state; inactive children only with includeInactive.
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
+			T self = GetComponent<T>();
+			if (self != null) return self;
 			T[] all = GetComponentsInChildren<T>(includeInactive);
 			return all.Length > 0 ? all[0] : default(T);
 		}

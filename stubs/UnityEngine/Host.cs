@@ -81,11 +81,11 @@ namespace UnityEngine
 			b.SendMessage("OnCollision" + phase + "2D", new Collision2D(a, a.GetComponent<Collider2D>()), SendMessageOptions.DontRequireReceiver);
 		}
 
-		// A moves into B's trigger: both hear OnTriggerEnter2D.
-		public static void Touch(GameObject a, GameObject b)
+		// A moves into ("Enter") or out of ("Exit") B's trigger: both hear OnTrigger{phase}2D.
+		public static void Touch(GameObject a, GameObject b, string phase = "Enter")
 		{
-			a.SendMessage("OnTriggerEnter2D", b.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
-			b.SendMessage("OnTriggerEnter2D", a.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
+			a.SendMessage("OnTrigger" + phase + "2D", b.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
+			b.SendMessage("OnTrigger" + phase + "2D", a.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
 		}
 
 		// A particle of the system hits the object at the point: both hear OnParticleCollision.
