@@ -65,10 +65,6 @@ namespace Stubs.Servers
 		// the file sent as the form's "theFile", kept under its own name in dir
 		static async Task<IResult> Upload(HttpRequest r, string dir)
 		{
-			if (r.Method != "POST")
-				return Results.Text("POST a form", statusCode: 405);
-			if (r.ContentType == null || !r.ContentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase))
-				return Results.Text("not multipart/form-data", statusCode: 400);
 			IFormFile file = (await r.ReadFormAsync()).Files["theFile"];
 			if (file == null)
 				return Results.Text("no file", statusCode: 400);
