@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// On the editor camera: the colour panel's handler of a changed colour. The selection takes the
-/// colour of ColorButton, a line as its outline and any other shape as its fill.
+/// colour of ColorButton, a line as its outline and any other shape as its fill; a light's SFLight
+/// and a text's TextMeshPro take it too.
 /// </summary>
 public class ColorPanel : MonoBehaviour
 {
@@ -18,6 +19,15 @@ public class ColorPanel : MonoBehaviour
 			else
 			{
 				rs.SetFillColor1(col);
+			}
+			// A light shines and a text shows the colour too.
+			if (rs.name == "s")
+			{
+				rs.GetComponent<SFLight>().color = col;
+			}
+			if (rs.name == "t")
+			{
+				rs.GetComponentInChildren<TMPro.TextMeshPro>().color = col;
 			}
 			rs.RefreshMeshInEditor(true, true, false);
 		}

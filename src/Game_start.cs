@@ -376,11 +376,10 @@ public class Game_start : MonoBehaviour {
 				int seconds = Mathf.FloorToInt(BestSave.b % 60F);
 				timbest = BestSave.b;
 				GB.best_time = timbest;
-				// Milliseconds as float; a time such as 75.2507 gives 250.7, which the 000 format
-				// rounds to 251.
+				// Milliseconds as float; a time such as 75.2507 gives 250.7, floored to 250.
 				float ms = BestSave.b * 1000;
 				ms = ms % 1000;
-				BestText.text = string.Format("{0:00}:{1:00}:{2:000}",minutes,seconds,ms);
+				BestText.text = string.Format("{0:00}:{1:00}:{2:000}",minutes,seconds,Mathf.FloorToInt(ms));
 					if(BestEnd){
 							BestEnd.text = BestText.text;
 					}
@@ -440,7 +439,7 @@ public class Game_start : MonoBehaviour {
 					int seconds = Mathf.FloorToInt(m.v % 60F);
 					float ms = m.v * 1000;
 					ms = ms % 1000;
-					string reco = String.Format("{0:00}:{1:00}:{2:000}",minutes,seconds,ms);
+					string reco = String.Format("{0:00}:{1:00}:{2:000}",minutes,seconds,Mathf.FloorToInt(ms));
 					textMy[1].gameObject.SetActive(true);
 					textMy[1].text = reco;
 						if(pr_m == 1){

@@ -9,9 +9,11 @@ public class LevelTimer : MonoBehaviour
 {
 	float start;
 
+	// The level starts: its clock, and a finish of its own.
 	void Start()
 	{
 		start = Time.time - GB.sav_timer;
+		FinishCollision.fin = false;
 	}
 
 	void Finish_level()

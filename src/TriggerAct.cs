@@ -113,6 +113,7 @@ public class TriggerAct : MonoBehaviour
 			Vector3 rot = tr_relative != 0 ? t.eulerAngles : start_rot;
 			t.position = pos + new Vector3(tr_movx, tr_movy, 0);
 			t.eulerAngles = rot + new Vector3(0, 0, tr_rot);
+			target_obj.reload = true;
 		}
 		if (mission_activate)
 		{
@@ -151,6 +152,7 @@ public class TriggerAct : MonoBehaviour
 				body.bodyType = RigidbodyType2D.Static;
 			}
 			target_obj.transform.position = new Vector3(tr_xy.x, tr_xy.y, target_obj.transform.position.z);
+			target_obj.reload = true;
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The small behaviours: the loading overlay, blood, hit sounds and the finish.
@@ -46,17 +47,25 @@ public class BehaviourTests
 	}
 
 	[Fact]
-	public void FinishFiresOnceForThePlayer()
+	public void FinishFiresOncePerLevel()
 	{
-		// A level that starts running, with the player (bike and wheel) on the finish; a community
-		// finish posts its time, once a finish.
+		// Two levels that start running, played one after the other: each finishes once and records
+		// its time; a community finish posts it. The second shows its stored best of 6.9999943 s first.
 		Run run = new Run();
 		Directory.CreateDirectory(run.File("levels"));
-		File.WriteAllBytes(run.File("levels/fin"), LZMAtools.CompressByteArrayToLZMAByteArray(
-			Encoding.UTF8.GetBytes("{\"player\":{\"x\":0,\"y\":0},\"fin\":{\"x\":0,\"y\":0},\"start_on\":true}")));
-		Run.Example("level fin x community\nscene game\ntick 1\ncontact trigger bike Finish", "menu",
+		Directory.CreateDirectory(run.File("best"));
+		byte[] fin = LZMAtools.CompressByteArrayToLZMAByteArray(
+			Encoding.UTF8.GetBytes("{\"player\":{\"x\":0,\"y\":0},\"fin\":{\"x\":9,\"y\":9},\"start_on\":true}"));
+		File.WriteAllBytes(run.File("levels/fin"), fin);
+		File.WriteAllBytes(run.File("levels/fin2"), fin);
+		File.WriteAllBytes(run.File("best/fin2"), LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes("{\"b\":6.9999943}")));
+		Run.Example("level fin x community\nscene game\ntick 1\ncontact trigger bike Finish\ncontact trigger bike Finish\n" +
+			"level fin2 x community\nscene game\ndump BestText\ntick 1\ncontact trigger bike Finish", "menu",
 			new Dictionary<string, string> { ["GAME_LOGIN"] = "finisher" }, run);
-		Assert.Equal(1, run.Output.Split('\n').Count(l => l.StartsWith("sav time")));
+		Assert.Equal(2, run.Output.Split('\n').Count(l => l.StartsWith("sav time")));
+		Assert.Contains("BestText [Untagged] (0, 0, 0)\n  - Text text=\"00:06:999\"", run.Output);
+		foreach (string level in new[] { "fin", "fin2" })
+			Assert.InRange((float)JObject.Parse(Encoding.UTF8.GetString(LZMAtools.DecompressLZMAByteArrayToByteArray(File.ReadAllBytes(run.File("best/" + level)))))["b"], 0.9f, 1.1f);
 	}
 
 	// A running level with two boxes: the ground sensor counts them in and out, the wheel flags a drag

@@ -41,7 +41,7 @@ public class GameTests
 		Assert.Contains("Visible=False id=4 intensity=1", run.Output);
 		Assert.Contains("obj_activate=True", run.Output);
 		Assert.Contains("mission_activate=True tr_mission=0", run.Output);
-		Assert.Contains("text=\"0 / 2\"", run.Output);
+		Assert.Matches("Time \\[Untagged\\] \\([^)]*\\)\n +- Text text=\"0 / 2\"", run.Output);
 		Assert.Contains("text=\"00:30:000\"", run.Output);
 		Assert.True(File.Exists(run.File("best/quest")));
 	}
@@ -93,12 +93,23 @@ public class GameTests
 		Assert.Contains("MainCamera [MainCamera] (0, 0, -1)", run.Output);
 	}
 
+	// The object switch, given a mass and a move as its panel would, moves its box in play; the
+	// restart puts the box back, without its body.
 	[Fact]
 	public void RestartAfterACheckpointPutsThePlayerAtIt()
 	{
-		Run run = Run.InProcess(Quest(), "menu", "level quest x PlayGame\nscene game\ncontact enter b:3 bike\ntick 1",
-			Run.Set("GB", "Restart", true), "scene game\ndump Player0");
+		Run run = Quest();
+		JObject level = DrawTests.Level(run, "quest");
+		level["sw"][0]["o"][0]["m"] = 1;
+		level["sw"][0]["o"][0]["x"] = 2;
+		File.WriteAllBytes(run.File("levels/quest"), LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes(level.ToString())));
+		Run.InProcess(run, "menu", "level quest x PlayGame\nscene game\ncontact enter b:1 bike\ncontact enter b:3 bike\ntick 1\ndump b",
+			Run.Set("GB", "Restart", true), "scene game\ndump Player0\ndump Objects");
 		Assert.DoesNotContain("[Exception]", run.Output);
+		Assert.Contains("b [drag] (-4.8055, -3.194, 0)\n", run.Output);
 		Assert.Contains("Player0 [player] (4.3055, -3.194, 0)", run.Output);
+		string objects = run.Output.Substring(run.Output.LastIndexOf("Objects [Untagged]"));
+		Assert.Contains("  b [drag] (-6.8055, -3.194, 0)", objects);
+		Assert.DoesNotContain("Rigidbody2D", objects);
 	}
 }

@@ -33,6 +33,19 @@ public class SpecialTests
 		Assert.Equal(2, run.Output.Split('\n').Count(l => l.Contains("SwSpine=[1]")));
 	}
 
+	// Each light takes its preset in its fill and in the light it sheds.
+	[Fact]
+	public void LightsTakeTheirPresetColours()
+	{
+		Run run = Run.Example("type lamps\nclick KeyboardEnter\nclick Button_light\ndown 1100 300\ntick 0.2\nup 1100 300\n" +
+			"click Button_preset_c3\ntick 0.6\nclick Button_light\ndown 300 300\ntick 0.2\nup 300 300\nclick Button_preset_c5\ndump Special\ndump Centr");
+		foreach (string c in new[] { "RGBA(0.300, 0.800, 0.300, 1.000)", "RGBA(0.600, 0.400, 0.200, 1.000)" })
+		{
+			Assert.Contains("fillColor1=" + c, run.Output);
+			Assert.Contains("SFLight color=" + c, run.Output);
+		}
+	}
+
 	[Fact]
 	public void FreeEditionAnswersCameraSwitchWithTheUpgradePopup()
 	{
