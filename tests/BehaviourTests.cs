@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The small behaviours: the loading overlay, blood, hit sounds and the finish.
@@ -52,20 +49,17 @@ public class BehaviourTests
 		// Two levels that start running, played one after the other: each finishes once and records
 		// its time; a community finish posts it. The second shows its stored best of 6.9999943 s first.
 		Run run = new Run();
-		Directory.CreateDirectory(run.File("levels"));
-		Directory.CreateDirectory(run.File("best"));
-		byte[] fin = LZMAtools.CompressByteArrayToLZMAByteArray(
-			Encoding.UTF8.GetBytes("{\"player\":{\"x\":0,\"y\":0},\"fin\":{\"x\":9,\"y\":9},\"start_on\":true}"));
-		File.WriteAllBytes(run.File("levels/fin"), fin);
-		File.WriteAllBytes(run.File("levels/fin2"), fin);
-		File.WriteAllBytes(run.File("best/fin2"), LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes("{\"b\":6.9999943}")));
+		string fin = "{\"player\":{\"x\":0,\"y\":0},\"fin\":{\"x\":9,\"y\":9},\"start_on\":true}";
+		run.Write("levels/fin", fin);
+		run.Write("levels/fin2", fin);
+		run.Write("best/fin2", "{\"b\":6.9999943}");
 		Run.Example("level fin x community\nscene game\ntick 1\ncontact trigger bike Finish\ncontact trigger bike Finish\n" +
 			"level fin2 x community\nscene game\ndump BestText\ntick 1\ncontact trigger bike Finish", "menu",
 			new Dictionary<string, string> { ["GAME_LOGIN"] = "finisher" }, run);
 		Assert.Equal(2, run.Output.Split('\n').Count(l => l.StartsWith("sav time")));
 		Assert.Contains("BestText [Untagged] (0, 0, 0)\n  - Text text=\"00:06:999\"", run.Output);
 		foreach (string level in new[] { "fin", "fin2" })
-			Assert.InRange((float)JObject.Parse(Encoding.UTF8.GetString(LZMAtools.DecompressLZMAByteArrayToByteArray(File.ReadAllBytes(run.File("best/" + level)))))["b"], 0.9f, 1.1f);
+			Assert.InRange((float)run.Read("best/" + level)["b"], 0.9f, 1.1f);
 	}
 
 	// A running level with two boxes: the ground sensor counts them in and out, the wheel flags a drag
@@ -74,13 +68,11 @@ public class BehaviourTests
 	public void SensorsAndJointsFollowTheirContacts()
 	{
 		Run run = new Run();
-		Directory.CreateDirectory(run.File("levels"));
 		string point = "{\"point\":{\"x\":X,\"y\":Y,\"z\":0}}";
 		string box = "{\"t\":\"b\",\"n\":1,\"v\":[" + string.Join(",", new[] { "-1,-1", "1,-1", "1,1", "-1,1" }
 			.Select(p => point.Replace("X", p.Split(',')[0]).Replace("Y", p.Split(',')[1]))) + "]}";
-		File.WriteAllBytes(run.File("levels/run"), LZMAtools.CompressByteArrayToLZMAByteArray(
-			Encoding.UTF8.GetBytes("{\"obj\":[" + box + "," + box.Replace("\"n\":1", "\"n\":2") +
-			"],\"player\":{\"x\":0,\"y\":5},\"fin\":{\"x\":9,\"y\":9},\"start_on\":true}")));
+		run.Write("levels/run", "{\"obj\":[" + box + "," + box.Replace("\"n\":1", "\"n\":2") +
+			"],\"player\":{\"x\":0,\"y\":5},\"fin\":{\"x\":9,\"y\":9},\"start_on\":true}");
 		Run.Example("level run x\nscene game\ncontact trigger b coliss_jump\ncontact trigger b:2 coliss_jump\ncontact untrigger b coliss_jump\n" +
 			"contact stay wheel b\ncontact force body 4000 0\ntick 0.1\ndump Player0\ncontact untrigger b:2 coliss_jump\ndump coliss_jump\n" +
 			"contact force body 6000 0\ntick 0.1\ndump body", "menu", again: run);

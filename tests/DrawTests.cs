@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -10,11 +9,7 @@ public class DrawTests
 	public const string BoxAndPolygon = "type hill one\nclick KeyboardEnter\nclick Button_box\ndown 500 300\ndrag 600 400\nup 600 400\n" +
 		"click Button_polygon\ndown 800 300\nup 800 300\ndown 900 300\nup 900 300\ndown 900 400\nup 900 400\ndown 800 400\nup 800 400\nclick Button_create\ntick 0.5\n";
 
-	public static JObject Level(Run run, string name)
-	{
-		byte[] bytes = LZMAtools.DecompressLZMAByteArrayToByteArray(File.ReadAllBytes(run.File("levels/" + name)));
-		return JObject.Parse(Encoding.UTF8.GetString(bytes));
-	}
+	public static JObject Level(Run run, string name) { return run.Read("levels/" + name); }
 
 	[Fact]
 	public void KeyboardNamesTheNewLevel()

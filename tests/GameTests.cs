@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -27,10 +26,7 @@ public class GameTests
 			"send MainCamera set_mission_C 3\nkey Space\ntick 4");
 	}
 
-	static JObject Best(Run run, string name)
-	{
-		return JObject.Parse(Encoding.UTF8.GetString(LZMAtools.DecompressLZMAByteArrayToByteArray(File.ReadAllBytes(run.File("best/" + name)))));
-	}
+	static JObject Best(Run run, string name) { return run.Read("best/" + name); }
 
 	[Fact]
 	public void GameBuildsTheLevelAndItsMissionList()
@@ -102,7 +98,7 @@ public class GameTests
 		JObject level = DrawTests.Level(run, "quest");
 		level["sw"][0]["o"][0]["m"] = 1;
 		level["sw"][0]["o"][0]["x"] = 2;
-		File.WriteAllBytes(run.File("levels/quest"), LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes(level.ToString())));
+		run.Write("levels/quest", level.ToString());
 		Run.InProcess(run, "menu", "level quest x PlayGame\nscene game\ncontact enter b:1 bike\ncontact enter b:3 bike\ntick 1\ndump b",
 			Run.Set("GB", "Restart", true), "scene game\ndump Player0\ndump Objects");
 		Assert.DoesNotContain("[Exception]", run.Output);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text;
 using Newtonsoft.Json.Linq;
 using StbImageSharp;
 using Xunit;
@@ -13,11 +12,7 @@ public class GroupTests
 		"click Button_box\ndown 700 300\ndrag 800 400\nup 800 400\ntick 0.6\nclick Button_move\ndown 50 50\ndrag 1200 650\ndrag 1200 650\nup 1200 650\n" +
 		"key K\ntick 0.3\ntype my rocks\nclick KeyboardEnter\ntick 1\n";
 
-	static JObject Group(Run run, string name)
-	{
-		byte[] bytes = LZMAtools.DecompressLZMAByteArrayToByteArray(File.ReadAllBytes(run.File("objects/" + name)));
-		return JObject.Parse(Encoding.UTF8.GetString(bytes));
-	}
+	static JObject Group(Run run, string name) { return run.Read("objects/" + name); }
 
 	[Fact]
 	public void SelectionIsSavedAsAGroupWithoutMissionsWithItsThumbnail()

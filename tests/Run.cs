@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -41,6 +43,17 @@ public class Run
 	}
 
 	public string File(string path) { return Path.Combine(Data, path); }
+
+	// The game's files (levels, best times, object groups) are LZMA-compressed JSON.
+	public JObject Read(string path)
+	{
+		return JObject.Parse(Encoding.UTF8.GetString(LZMAtools.DecompressLZMAByteArrayToByteArray(System.IO.File.ReadAllBytes(File(path)))));
+	}
+	public void Write(string path, string json)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(File(path)));
+		System.IO.File.WriteAllBytes(File(path), LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes(json)));
+	}
 
 	// Runs the example inside the test, in a load context of its own, so that the test's own calls
 	// (an Action given a lookup of the game's types) can set what no command sets.

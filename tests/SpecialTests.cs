@@ -65,9 +65,9 @@ public class SpecialTests
 			"click Button_switch_weather\ndown 1000 200\ntick 0.2\nup 1000 200\nclick Button_switch_fix\ndown 1200 200\ntick 0.2\nup 1200 200\n" +
 			"click Button_box\ndown 800 200\ndrag 900 300\nup 900 300\nkey Space\ntick 4");
 		Assert.DoesNotContain("MenuCamera (inactive)", run.Output);
-		// The camera view leaves the editor's camera where it was: the box lands right of the centre.
-		Assert.InRange((float)DrawTests.Level(run, "kinds")["obj"].Single()["p"]["x"], 1f, 10f);
 		JObject level = DrawTests.Level(run, "kinds");
+		// The camera view leaves the editor's camera where it was: the box lands right of the centre.
+		Assert.InRange((float)level["obj"].Single()["p"]["x"], 1f, 10f);
 		JArray sw = (JArray)level["sw"];
 		Assert.Equal(new[] { "m", "mi", "so", "ch", "w", "f" }, sw.Select(s => ((JObject)s).Properties().First(p => p.Value is JArray a && a.Count > 0).Name));
 		Assert.Equal(-10, (float)sw[0]["m"][0]["v"]["z"]);

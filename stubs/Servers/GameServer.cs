@@ -3,7 +3,6 @@
 // ASP.NET Core's minimal hosting on 127.0.0.1, keeping what it is sent in a folder:
 // levels in FOLDER/levels/NAME, images in FOLDER/lev_im/NAME.jpg, times as lines
 // "level;name;time" in FOLDER/times.txt.
-using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
