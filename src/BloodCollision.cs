@@ -15,7 +15,7 @@ public  List<ParticleCollisionEvent> collisionEvents;
 	 // Only these tags get splatters. Only the first collision event sets the position, 0.1 below
 	 // the hit object's z.
 	 if(other.tag=="player" || other.tag=="dynamic" || other.tag=="drag" || other.tag=="player_bloody" || other.tag=="pl_dead" ||
-	 	other.tag=="special")
+	 	other.tag=="bloody_dead" || other.tag=="special")
 	 {
 		GameObject bl=(GameObject)Resources.Load("Sprites/Splatter", typeof(GameObject));
 		Vector3 Sc=new Vector3(collisionEvents[0].intersection.x,collisionEvents[0].intersection.y,other.transform.position.z-0.1f);

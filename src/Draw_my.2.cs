@@ -534,7 +534,7 @@ public partial class Draw_my : MonoBehaviour
  
         int width = 320*reSize;
         int height = 320*reSize;
-        // Each capture makes a new RenderTexture and Texture2D and never releases them.
+        // Each capture makes a new RenderTexture and Texture2D, destroyed once the image is encoded.
         var renderTexture = new RenderTexture(width, height, 24);
         // Render into the texture, then make it active so ReadPixels reads from it rather than
         // from the screen; both are cleared after so the camera draws to the screen again.
@@ -546,7 +546,9 @@ public partial class Draw_my : MonoBehaviour
         imageOverview.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         UnityEngine.Camera.main.targetTexture = null;
         RenderTexture.active = null;
+        Destroy(renderTexture);
         byte[] byteArray = imageOverview.EncodeToPNG();
+        Destroy(imageOverview);
         string pngPath = Application.persistentDataPath + "/objects/" + GB.objname + ".png";
         // name new image
         string objname = Regex.Replace(GB.objname, "_", " ");
@@ -633,7 +635,10 @@ public partial class Draw_my : MonoBehaviour
         imageOverview1.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         UnityEngine.Camera.main.targetTexture = null;
         RenderTexture.active = null; 
+        Destroy(renderTexture);
+        Destroy(renderTexture1);
         byte[] byteArray = imageOverview1.EncodeToJPG();
+        Destroy(imageOverview1);
         // The file is named from the raw GB.LevelName with underscores, which the upload code
         // later reads from the same folder.
         string pngPath = Application.persistentDataPath + "/levels/" + GB.LevelName + ".jpg";
@@ -778,7 +783,7 @@ public partial class Draw_my : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
         // Success is judged by whether the level image can be fetched back from the server.
-        if (www.texture != null)
+        if (www.error == null)
         {
             level_ok_upload();
             print("ok upload");
@@ -844,10 +849,10 @@ public partial class Draw_my : MonoBehaviour
                 string LevelName = Regex.Replace(GB.LevelName, " ", "_");
 
 
-                StartCoroutine(UploadFile(@"http://levels-server.example/dr2/upload_lev.php", LevelName));
-                StartCoroutine(UploadFile(@"http://levels-server.example/dr2/upload_img.php", LevelName + ".jpg"));
-                // The check starts after 0.5 s and does not wait for the two uploads to finish; if
-                // the image is not there yet, loadImageURL retries.
+                yield return StartCoroutine(UploadFile(@"http://levels-server.example/dr2/upload_lev.php", LevelName));
+                yield return StartCoroutine(UploadFile(@"http://levels-server.example/dr2/upload_img.php", LevelName + ".jpg"));
+                // The check starts 0.5 s after both uploads have finished; if the image is not
+                // there, loadImageURL retries.
                 Invoke("level_ok_upload_test", 0.5f);
 
             }
@@ -941,9 +946,9 @@ public partial class Draw_my : MonoBehaviour
 
             // Save runs first so the file sent matches the current editor state.
             SendMessage("Save",false);
-            // Spaces become underscores in the level and user names for the query string; other
-            // characters go through unescaped.
-            StartCoroutine(upload_level_php(@"http://levels-server.example/dr2/new_lev.php?&l=" + LevelName + "&n=" + UserName + "&v=0&s=0"));
+            // Spaces become underscores in the level and user names, which are escaped for the
+            // query string.
+            StartCoroutine(upload_level_php(@"http://levels-server.example/dr2/new_lev.php?&l=" + System.Uri.EscapeDataString(LevelName) + "&n=" + System.Uri.EscapeDataString(UserName) + "&v=0&s=0"));
 
         }
     }

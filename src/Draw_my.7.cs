@@ -197,11 +197,11 @@
         // Deselecting here needs the object to be under Centr, to have its LineRenderer highlight,
         // and a box selection to be in progress.
         if(hitray.transform.parent.name == "Centr" & hitray.GetComponent<LineRenderer>() != null & addbeganBoxSel & drawingLine){            
-          int idGroup = object_sel[object_sel.Count-1].group;
+          int idGroup = hitray.GetComponent<RageSpline>().group;
           // A grouped object is deselected together with every member of its group.
           if(idGroup > 0) {
               //delete sel obj in list             
-              object_sel.RemoveAt(object_sel.Count-1);
+              object_sel.Remove(hitray.GetComponent<RageSpline>());
 
               //take to parent all obj from group
               foreach(int k in all_group[idGroup].g) {                

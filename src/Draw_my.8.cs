@@ -573,7 +573,7 @@ public partial class Draw_my : MonoBehaviour
     /// </summary>
     public void ParentObjects()
     {
-        if (EditPoint == 0)
+        if (EditPoint == 0 && object_sel.Count > 0)
         {
             int save_p = 0;
             int main_pr = 0;
@@ -661,8 +661,8 @@ public partial class Draw_my : MonoBehaviour
     }
 
     /// <summary>
-    /// Deletes the whole group entry for each selected grouped object. Only the selected objects
-    /// have their group reset to 0.
+    /// Deletes the whole group entry for each selected grouped object, and every member of it
+    /// has its group reset to 0.
     /// </summary>
     public void UnGroupObjects()
     {
@@ -673,6 +673,8 @@ public partial class Draw_my : MonoBehaviour
                 RageSpline item = object_sel[ii];
                 if (item.group > 0)
                 {
+                    foreach (int k in all_group[item.group].g)
+                        if (k != item.id) all_object[k].group = 0;
                     all_group.Remove(item.group);
                     item.group = 0;
                 }
@@ -687,7 +689,7 @@ public partial class Draw_my : MonoBehaviour
     /// </summary>
     public void GroupObjects()
     {
-        if (EditPoint == 0)
+        if (EditPoint == 0 && object_sel.Count > 0)
         {
             int id_gr = 0;
             int new_gr = 0;
@@ -702,9 +704,9 @@ public partial class Draw_my : MonoBehaviour
                 {
                     id_gr = item.group;
                 }
-                // Marks that at least one selected object has no group. If so, pressing group
-                // never toggles to ungroup.
-                if (item.group == 0)
+                // Marks that the selection is not all in one group. If so, pressing group never
+                // toggles to ungroup.
+                if (item.group == 0 | item.group != object_sel[0].group)
                 {
                     no_gr = 1;
                 }

@@ -350,7 +350,7 @@ public partial class Draw_my : MonoBehaviour
                 GB.Rage.SetOutlineColor1(new Color(obj_load[i].c.x, obj_load[i].c.y, obj_load[i].c.z, obj_load[i].c.w));
                 GB.Rage.OutlineWidth = obj_load[i].w;
             }
-            else
+            else if (GB.Rage.name != "t")
             {
                 GB.Rage.SetPhysics(RageSpline.Physics.Polygon);
             }
@@ -408,12 +408,12 @@ public partial class Draw_my : MonoBehaviour
 
             // The material is copied so that later changes, such as _Reff, apply only to this
             // shape and not to a shared material.
-            rrr.material = new Material(rrr.material);
+            rrr.material = new Material(rrr.sharedMaterial);
             rrr.material.name = "newMat";
             // Only shapes on a layer other than 0 get their own further copy with _Reff set to 0.
             if (obj_load[i].i != 0)
             {
-                rrr.material = new Material(rrr.material);
+                rrr.material = new Material(rrr.sharedMaterial);
                 rrr.material.SetInt("_Reff", 0);
             }
             

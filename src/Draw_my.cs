@@ -5,6 +5,7 @@ using UnityEngine;
 using System;
 using System.Text.RegularExpressions;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -342,7 +343,7 @@ public partial class Draw_my : MonoBehaviour
 		Centr.transform.parent = null;
 		//выбор в switch из объектов tr_id
 		List<int> nums = new List<int>();
-		for (int i = 0; i < allObj.Length - 1; i++)
+		for (int i = 0; i < allObj.Length; i++)
 		{
 			if (allObj[i].tg != 0 && allObj[i].tr_activate > 1)
 			{
@@ -629,7 +630,7 @@ public partial class Draw_my : MonoBehaviour
 			SaveJSON.p_rot = PlayerObj.transform.rotation.eulerAngles.z;
 			SaveJSON.fin = new Vector2(Finish.transform.position.x, Finish.transform.position.y);
 			SaveJSON.grid = GB.Grid;
-			SaveJSON.light = GB.Light.ToString();
+			SaveJSON.light = GB.Light.ToString(CultureInfo.InvariantCulture);
 			SaveJSON.col = ColorButton.color;
 			SaveJSON.b_col = new Vector3(Camera.main.backgroundColor.r, Camera.main.backgroundColor.g, Camera.main.backgroundColor.b);
 			SaveJSON.b_col_on = GB.b_col_on;
@@ -740,9 +741,9 @@ public partial class Draw_my : MonoBehaviour
 			}
 			else
 			{
-				Destroy(Objects);
+				DestroyImmediate(Objects);
 				Objects = GameObject.Find("Objects");
-				Destroy(Special);
+				DestroyImmediate(Special);
 				Special = GameObject.Find("Special");
 				CopyObj = GB.copy;
 				if(SaveJSON.obj.Count>0)
@@ -808,15 +809,15 @@ public partial class Draw_my : MonoBehaviour
 			GB.start_on = SaveJSON.start_on;
 			GB.no_music = SaveJSON.no_music;
 			GB.Light = 0.54f;
-			// Light is stored as a string. Files without it get the default 0.54. float.Parse uses
-			// the current culture.
+			// Light is stored as a string, with a dot or, in older files, a comma. Files without it
+			// get the default 0.54.
 			if (string.IsNullOrEmpty(SaveJSON.light))
 			{
 				GB.Light = 0.54f;
 			}
 			else
 			{
-				GB.Light = float.Parse(SaveJSON.light);
+				GB.Light = float.Parse(SaveJSON.light.Replace(',', '.'), CultureInfo.InvariantCulture);
 			}
 
 			SendMessage("SetLight", GB.Light);

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.IO;
+using System.Globalization;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
 using System.Text;
@@ -258,7 +259,7 @@ public class Game_start : MonoBehaviour {
 				GB.Light = 0.54f;
 				if(String.IsNullOrEmpty(SaveJSON.light)){
 				}else{
-				GB.Light = float.Parse(SaveJSON.light);
+				GB.Light = float.Parse(SaveJSON.light.Replace(',', '.'), CultureInfo.InvariantCulture);
 				}
 				Camera.main.SendMessage("SetLight", GB.Light);
 				ObjectsParAdd.Clear();
@@ -698,7 +699,8 @@ public class Game_start : MonoBehaviour {
 	
 		/// <summary>
 		/// Resets objects kept from a previous load instead of building them again; each saved
-		/// entry is matched to its live object by id n in all_object.
+		/// entry is matched to its live object by id n in all_object, or by the running id the
+		/// first load gave it when n is 0.
 		/// </summary>
 		public void load_obj_physic(List <objects_prop> obj_loadL) {
 			if(GB.savCheckpoint != new Vector3(0f, 0f, 0f)){
@@ -710,7 +712,7 @@ public class Game_start : MonoBehaviour {
 			foreach(objects_prop obj_prop in obj_loadL){
 				
 				
-				RageSpline arg = Draw_my.all_object[obj_prop.n];
+				RageSpline arg = Draw_my.all_object[obj_prop.n > 0 ? obj_prop.n : nm_loadob + 1];
 				// On restart tr_stay decides if a shape stays removed: 1 always, 2 only after a
 				// checkpoint, 0 never; chec_del holds that choice for the steps below.
 				if(GB.Restart){
@@ -1161,7 +1163,7 @@ public class Game_start : MonoBehaviour {
 		public void upd_lights(List <lights_prop> obj_loadL) {
 			foreach(lights_prop obj_Light2D in obj_loadL){
 			// Lights are not rebuilt on reload; only their parent links are queued.
-			RageSpline arg = Draw_my.all_object[obj_Light2D.n];
+			RageSpline arg = Draw_my.all_object[obj_Light2D.n > 0 ? obj_Light2D.n : SaveJSON.obj.Count + obj_loadL.IndexOf(obj_Light2D) + 1];
 			if(obj_Light2D.pr > 0){
 				ObjectsParAdd.Add(arg);
 			}
@@ -1169,7 +1171,7 @@ public class Game_start : MonoBehaviour {
 		}
 		public void upd_text(List <text_prop> obj_loadL) {
 			foreach(text_prop obj_text in obj_loadL){
-			RageSpline arg = Draw_my.all_object[obj_text.n];
+			RageSpline arg = Draw_my.all_object[obj_text.n > 0 ? obj_text.n : SaveJSON.obj.Count + SaveJSON.lig.Count + obj_loadL.IndexOf(obj_text) + 1];
 			GameObject newText = arg.gameObject;
 			newText.SetActive(true);
 			// Text objects are deactivated while their physics parts are removed, then enabled

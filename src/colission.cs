@@ -12,18 +12,13 @@ public class colission : MonoBehaviour
 	}   
 	
 	/// <summary>
-	/// The last reported contact wins, so touching ground and a drag object together can flip this
-	/// every step.
+	/// Set while a drag or dynamic object stays in contact; other contacts leave it as it is.
 	/// </summary>
 	void OnCollisionStay2D(Collision2D col) 
 	{
 		if(col.gameObject.tag=="drag" | col.gameObject.tag=="dynamic")
 		{
 			isColl=1;
-		}
-		else
-		{	
-			isColl=0;			
 		}
 	}
 	

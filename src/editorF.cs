@@ -189,7 +189,7 @@ public class editorF
 	{
 
 
-			bool Fal=true;
+			bool Fal=false;
 
 			if(editor)
 			{

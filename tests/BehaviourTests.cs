@@ -31,15 +31,18 @@ public class BehaviourTests
 	}
 
 	// 45000 plays the bmx sound at 0.75, -15000 the wheel sound at 0.5, exactly 30000 nothing; a
-	// break plays the bmx sound at 1 and the wheel becomes pl_dead.
+	// break plays the bmx sound at 1 and the wheel becomes pl_dead; blood makes it bloody_dead, and
+	// the next hit splatters it again.
 	[Fact]
 	public void HitSoundsFollowTheJointForce()
 	{
 		Run run = Run.Example("contact force wheel 0 45000\ncontact enter wheel bike\ncontact force wheel -15000 100\ncontact enter wheel bike\n" +
-			"contact force wheel 30000 0\ncontact enter wheel bike\ncontact break wheel\ncontact particle Blood wheel 0 0\ndump wheel", "game");
+			"contact force wheel 30000 0\ncontact enter wheel bike\ncontact break wheel\ncontact particle Blood wheel 0 0\n" +
+			"contact particle Blood wheel 0.1 0\ndump wheel", "game");
 		string[] sounds = run.Output.Split('\n').Where(l => l.StartsWith("  hit_")).ToArray();
 		Assert.Equal(new[] { "  hit_bmx_sound: 0.75", "  hit_wheel_sound: 0.5", "  hit_bmx_sound: 1" }, sounds);
 		Assert.Contains("wheel [bloody_dead]", run.Output);
+		Assert.Equal(2, run.Output.Split('\n').Count(l => l.Contains("Splatter(Clone)")));
 		Assert.Contains("hj=null", run.Output);
 	}
 
@@ -62,23 +65,22 @@ public class BehaviourTests
 			Assert.InRange((float)run.Read("best/" + level)["b"], 0.9f, 1.1f);
 	}
 
-	// A running level with two boxes: the ground sensor counts them in and out, the wheel flags a drag
-	// contact, and the rider's joint gives way past its break force.
+	// A running level with two boxes: the ground sensor counts them in and out, the wheel and the bike
+	// flag a drag contact that another contact leaves standing, and the rider's joint gives way past
+	// its break force.
 	[Fact]
 	public void SensorsAndJointsFollowTheirContacts()
 	{
 		Run run = new Run();
-		string point = "{\"point\":{\"x\":X,\"y\":Y,\"z\":0}}";
-		string box = "{\"t\":\"b\",\"n\":1,\"v\":[" + string.Join(",", new[] { "-1,-1", "1,-1", "1,1", "-1,1" }
-			.Select(p => point.Replace("X", p.Split(',')[0]).Replace("Y", p.Split(',')[1]))) + "]}";
-		run.Write("levels/run", "{\"obj\":[" + box + "," + box.Replace("\"n\":1", "\"n\":2") +
-			"],\"player\":{\"x\":0,\"y\":5},\"fin\":{\"x\":9,\"y\":9},\"start_on\":true}");
+		run.Write("levels/run", "{\"obj\":[" + Run.Box(1) + "," + Run.Box(2) + "],\"player\":{\"x\":0,\"y\":5},\"fin\":{\"x\":9,\"y\":9},\"start_on\":true}");
 		Run.Example("level run x\nscene game\ncontact trigger b coliss_jump\ncontact trigger b:2 coliss_jump\ncontact untrigger b coliss_jump\n" +
-			"contact stay wheel b\ncontact force body 4000 0\ntick 0.1\ndump Player0\ncontact untrigger b:2 coliss_jump\ndump coliss_jump\n" +
+			"contact stay wheel b\ncontact stay wheel bike\ncontact stay bike b\ncontact stay bike wheel\n" +
+			"contact force body 4000 0\ntick 0.1\ndump Player0\ncontact untrigger b:2 coliss_jump\ndump coliss_jump\n" +
 			"contact force body 6000 0\ntick 0.1\ndump body", "menu", again: run);
 		Assert.Contains("coliss_jump Ncontacts=1 isGrounded=True", run.Output);
 		Assert.Contains("coliss_jump Ncontacts=0 isGrounded=False", run.Output);
 		Assert.Contains("colission isColl=1", run.Output);
+		Assert.Contains("colission_zad isColl=1", run.Output);
 		Assert.Contains("  - FixedJoint2D\n", run.Output);
 		Assert.Contains("  - FixedJoint2D (disabled)", run.Output);
 	}

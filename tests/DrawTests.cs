@@ -45,12 +45,17 @@ public class DrawTests
 		Assert.Contains("  p [drag] (2.9165, -0.13849998, 0)", run.Output);
 	}
 
+	// Its light value is given with a decimal comma, as a file saved in such a culture has it.
 	[Fact]
 	public void SavedLevelOpensInTheEditor()
 	{
 		Run run = Run.Example(BoxAndPolygon + "key Space\ntick 4");
+		JObject level = Level(run, "hill_one");
+		level["light"] = "0,7";
+		run.Write("levels/hill_one", level.ToString());
 		Run.Example("level hill_one x GameEditor\nscene editor\ndump Objects", "menu", again: run);
 		Assert.DoesNotContain("[Exception]", run.Output);
+		Assert.Contains("  SetLight: 0.7\n", run.Output);
 		Assert.Contains("  b [drag] (-1.2495, -0.139, 0)", run.Output);
 		Assert.Contains("  p [drag] (2.9165, -0.138, 0)", run.Output);
 	}

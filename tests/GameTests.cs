@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -89,8 +90,20 @@ public class GameTests
 		Assert.Contains("MainCamera [MainCamera] (0, 0, -1)", run.Output);
 	}
 
+	// A switch linked to a text, which play builds hidden and without collision, turns its collider on.
+	[Fact]
+	public void SwitchOnATextTurnsItsColliderOn()
+	{
+		Run run = new Run();
+		run.Write("levels/sw", "{\"tex\":[{\"t\":\"hi\",\"n\":1}],\"sw\":[{\"o1\":1,\"n\":2,\"o\":[],\"m\":[],\"mi\":[],\"so\":[],\"ch\":[],\"w\":[],\"f\":[]}]," +
+			"\"player\":{\"x\":0,\"y\":5},\"fin\":{\"x\":9,\"y\":9}}");
+		Run.Example("level sw x PlayGame\nscene game\ndump t", "menu", again: run);
+		Assert.Contains("  - PolygonCollider2D\n", run.Output);
+	}
+
 	// The object switch, given a mass and a move as its panel would, moves its box in play; the
-	// restart puts the box back, without its body.
+	// restart puts the box back, without its body. The boxes and the light are saved without ids, and
+	// the light value with a decimal comma.
 	[Fact]
 	public void RestartAfterACheckpointPutsThePlayerAtIt()
 	{
@@ -98,10 +111,13 @@ public class GameTests
 		JObject level = DrawTests.Level(run, "quest");
 		level["sw"][0]["o"][0]["m"] = 1;
 		level["sw"][0]["o"][0]["x"] = 2;
+		foreach (JToken o in level["obj"].Concat(level["lig"])) o["n"] = 0;
+		level["light"] = "0,7";
 		run.Write("levels/quest", level.ToString());
 		Run.InProcess(run, "menu", "level quest x PlayGame\nscene game\ncontact enter b:1 bike\ncontact enter b:3 bike\ntick 1\ndump b",
 			Run.Set("GB", "Restart", true), "scene game\ndump Player0\ndump Objects");
 		Assert.DoesNotContain("[Exception]", run.Output);
+		Assert.Contains("  SetLight: 0.7\n", run.Output);
 		Assert.Contains("b [drag] (-4.8055, -3.194, 0)\n", run.Output);
 		Assert.Contains("Player0 [player] (4.3055, -3.194, 0)", run.Output);
 		string objects = run.Output.Substring(run.Output.LastIndexOf("Objects [Untagged]"));

@@ -26,6 +26,22 @@ public class GroupTests
 		Assert.Equal(320, png.Width);
 	}
 
+	// Boxes at x -4 and 4 are one group, the one at 0 none. Group and link keys do nothing with no
+	// selection. A select box drawn leftwards takes all three; shrunk past -4, it lets both grouped
+	// boxes go.
+	[Fact]
+	public void SelectBoxLetsAGroupGoWhole()
+	{
+		Run run = new Run();
+		run.Write("levels/grp", "{\"obj\":[" + Run.Box(1, 0.7f, -4, 1) + "," + Run.Box(2, 0.7f) + "," + Run.Box(3, 0.7f, 4, 1) +
+			"],\"player\":{\"x\":0,\"y\":5},\"cam_pos\":{\"x\":0,\"y\":0,\"z\":-10},\"cam_scal\":1}");
+		Run.Example("level grp\nscene editor\nkey G\nkey F\nclick Button_move\ndown 1200 200\ndrag 850 520\ndrag 850 520\ndrag 600 520\ndrag 600 520\n" +
+			"drag 300 520\ndrag 300 520\ndrag 500 520\ndrag 500 520\nup 500 520\ndump Centr", "menu", again: run);
+		Assert.DoesNotContain("[Exception]", run.Output);
+		Assert.Contains("Centr [Untagged] (0, 0, 0)\n  - Drag dragging=False reset=False\n  b [drag] (0, 0, 0)\n", run.Output);
+		Assert.DoesNotContain("  b [drag] (4, 0, 0)", run.Output);
+	}
+
 	[Fact]
 	public void MenuListsTheStandardAndTheUsersGroups()
 	{

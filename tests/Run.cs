@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using System.Text;
@@ -53,6 +54,14 @@ public class Run
 	{
 		Directory.CreateDirectory(Path.GetDirectoryName(File(path)));
 		System.IO.File.WriteAllBytes(File(path), LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes(json)));
+	}
+
+	// A level's square shape of id n, half-size h, at (x, 0) in group gr.
+	public static string Box(int n, float h = 1, int x = 0, int gr = 0)
+	{
+		string v = string.Join(",", new[] { -h, -h, h, -h, h, h, -h, h }.Chunk(2)
+			.Select(p => FormattableString.Invariant($"{{\"point\":{{\"x\":{p[0]},\"y\":{p[1]},\"z\":0}}}}")));
+		return $"{{\"t\":\"b\",\"n\":{n},\"gr\":{gr},\"p\":{{\"x\":{x},\"y\":0,\"z\":0}},\"v\":[{v}]}}";
 	}
 
 	// Runs the example inside the test, in a load context of its own, so that the test's own calls
