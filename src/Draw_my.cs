@@ -382,9 +382,9 @@ public partial class Draw_my : MonoBehaviour
 	public int GetId(RageSpline rs)
 	{
 		List<int> ids = new List<int>();
-		foreach (var a1 in all_object.Values)
+		foreach (var spline in all_object.Values)
 		{
-			ids.Add(a1.id);
+			ids.Add(spline.id);
 		}
 		ids.Sort();
 		// With an empty all_object the loop is skipped and sav_id keeps its value from the
@@ -503,7 +503,7 @@ public partial class Draw_my : MonoBehaviour
 				cs.o = (int)allObj1.coll;
 				cs.l = rend_obj.sortingOrder;
 				cs.i = allObj1.layer;
-				cs.g = (float)allObj1.VertexDensity;
+				cs.g = allObj1.VertexDensity;
 				cs.z = allObj1.locked;
 				cs.w = allObj1.OutlineWidth;
 				cs.h = allObj1.shadow;
@@ -645,33 +645,33 @@ public partial class Draw_my : MonoBehaviour
 			// group around it.
 			SaveJSON.cam_pos = Centr.transform.position;
 		}
-		string ss = JsonUtility.ToJson(SaveJSON);
-		string ss2 = ss;
-		string test = Regex.Replace(ss2, @"[+-]?\d[\d\.]*", m => Math.Round(double.Parse(m.Groups[0].Value), 3).ToString());
+		string level_json = JsonUtility.ToJson(SaveJSON);
+		string group_json = level_json;
+		string test = Regex.Replace(group_json, @"[+-]?\d[\d\.]*", m => Math.Round(double.Parse(m.Groups[0].Value), 3).ToString());
 		if (sav_object)
 		{
-			int m = 0;
+			int cut_start = 0;
 			// Cuts the mission list (the root's last "m" list) from group files: the -1 includes its
 			// leading comma, and +1 stops at the comma before "player".
-			m = ss2.LastIndexOf("\"m\":[")-1;
-			int n = 0;
-			n = ss2.IndexOf("],\"player\"")+1;
-			if (m > 0)
+			cut_start = group_json.LastIndexOf("\"m\":[")-1;
+			int cut_end = 0;
+			cut_end = group_json.IndexOf("],\"player\"")+1;
+			if (cut_start > 0)
 			{
-				ss2 = ss2.Remove(m, n - m);
+				group_json = group_json.Remove(cut_start, cut_end - cut_start);
 			}
 		}
 
 		if (sav_object)
 		{
-			byte[] compressedBytes = System.Text.Encoding.UTF8.GetBytes(ss2);
-			byte[] resCompressedBytes = LZMAtools.CompressByteArrayToLZMAByteArray(compressedBytes);
+			byte[] json_bytes = System.Text.Encoding.UTF8.GetBytes(group_json);
+			byte[] resCompressedBytes = LZMAtools.CompressByteArrayToLZMAByteArray(json_bytes);
 			File.WriteAllBytes(Application.persistentDataPath + "/objects/" + GB.objname, resCompressedBytes);
 		}
 		else
 		{
-			byte[] compressedBytes = System.Text.Encoding.UTF8.GetBytes(ss);
-			byte[] resCompressedBytes = LZMAtools.CompressByteArrayToLZMAByteArray(compressedBytes);
+			byte[] json_bytes = System.Text.Encoding.UTF8.GetBytes(level_json);
+			byte[] resCompressedBytes = LZMAtools.CompressByteArrayToLZMAByteArray(json_bytes);
 			File.WriteAllBytes(Application.persistentDataPath + "/levels/" + GB.LevelName, resCompressedBytes);
 		}
 	}
@@ -730,7 +730,7 @@ public partial class Draw_my : MonoBehaviour
 				if (GB.copy == null)
 				{
 					GameObject copy = (GameObject)Resources.Load("Sprites/Copy", typeof(GameObject));
-					CopyObj = Instantiate(copy) as GameObject;
+					CopyObj = Instantiate(copy);
 					DontDestroyOnLoad(CopyObj);
 					GB.copy = CopyObj;
 				}
@@ -824,22 +824,22 @@ public partial class Draw_my : MonoBehaviour
 			// Only the first mission's time sets the level time, and only when it is positive.
 			if (SaveJSON.m.Count>0 && SaveJSON.m[0].v > 0){GB.mission_time = SaveJSON.m[0].v;}
 	
-			int m = 0;
-			foreach (mission m1 in SaveJSON.m)
+			int index = 0;
+			foreach (mission item in SaveJSON.m)
 			{
-				GameObject mission1 = (GameObject)Resources.Load("Sprites/NewMission", typeof(GameObject));
-				GameObject mission2 = Instantiate(mission1) as GameObject;
-				mission2.transform.SetParent(parMission, false);
-				mission2.name = "mission";
+				GameObject prefab = (GameObject)Resources.Load("Sprites/NewMission", typeof(GameObject));
+				GameObject entry = Instantiate(prefab);
+				entry.transform.SetParent(parMission, false);
+				entry.name = "mission";
 				// index_m is set before the Load* messages so the set_mission_* handlers they
-				// trigger write to entry m.
-				GB.index_m=m;
-					mission2.SendMessage("LoadMissionTime", m1.v);
-					mission2.SendMessage("LoadMissionText", m1.t);
-				mission2.SendMessage("LoadMissionN", m1.n);
-				mission2.SendMessage("LoadMissionC", m1.c);
-				mission2.SendMessage("LoadMissionTip", m1.m);
-				m++;
+				// trigger write to SaveJSON.m[index].
+				GB.index_m=index;
+					entry.SendMessage("LoadMissionTime", item.v);
+					entry.SendMessage("LoadMissionText", item.t);
+				entry.SendMessage("LoadMissionN", item.n);
+				entry.SendMessage("LoadMissionC", item.c);
+				entry.SendMessage("LoadMissionTip", item.m);
+				index++;
 				}
 		}
 	}
@@ -849,10 +849,10 @@ public partial class Draw_my : MonoBehaviour
 	/// </summary>
 	public void AddMission()
 	{
-		GameObject mission1 = (GameObject)Resources.Load("Sprites/NewMission", typeof(GameObject));
-		GameObject mission2 = Instantiate(mission1) as GameObject;
-		mission2.transform.SetParent(parMission, false);
-		mission2.name = "mission";
+		GameObject prefab = (GameObject)Resources.Load("Sprites/NewMission", typeof(GameObject));
+		GameObject entry = Instantiate(prefab);
+		entry.transform.SetParent(parMission, false);
+		entry.name = "mission";
 		mission m = new mission();
 		m.m = 0;
 		m.n = 0;
@@ -941,7 +941,7 @@ public partial class Draw_my : MonoBehaviour
 			GB.Grid = 1;
 			PlayerObj.GetComponent<RageSpline>().RefreshPhysics();
 			GameObject copy = (GameObject)Resources.Load("Sprites/Copy", typeof(GameObject));
-			CopyObj = Instantiate(copy) as GameObject;
+			CopyObj = Instantiate(copy);
 			DontDestroyOnLoad(CopyObj);
 			GB.copy = CopyObj;
 		}
