@@ -66,14 +66,14 @@ public partial class Draw_my : MonoBehaviour
                     DestroyImmediate(rigb.GetComponent<obj_trig_rot>());
                 }
 
-                HingeJoint2D dw = res.GetComponent<HingeJoint2D>();
+                HingeJoint2D hinge = res.GetComponent<HingeJoint2D>();
                 // Destroy accepts a null HingeJoint2D, so unlike the FixedJoint2D no presence
                 // check is done.
-                Destroy(dw);
-                FixedJoint2D rr = res.GetComponent<FixedJoint2D>();
-                if (rr)
+                Destroy(hinge);
+                FixedJoint2D fixedJoint = res.GetComponent<FixedJoint2D>();
+                if (fixedJoint)
                 {
-                    Destroy(rr);
+                    Destroy(fixedJoint);
                 }
                 // The body is made kinematic first, so it stops being simulated during the rest of
                 // the frame before the deferred Destroy removes it.
@@ -182,12 +182,12 @@ public partial class Draw_my : MonoBehaviour
                     DestroyImmediate(rigb.GetComponent<obj_trig_rot>());
                 }
 
-                HingeJoint2D dw = res.GetComponent<HingeJoint2D>();
-                Destroy(dw);
-                FixedJoint2D rr = res.GetComponent<FixedJoint2D>();
-                if (rr)
+                HingeJoint2D hinge = res.GetComponent<HingeJoint2D>();
+                Destroy(hinge);
+                FixedJoint2D fixedJoint = res.GetComponent<FixedJoint2D>();
+                if (fixedJoint)
                 {
-                    Destroy(rr);
+                    Destroy(fixedJoint);
                 }
                 rigb.isKinematic = true;
                 Destroy(rigb);
@@ -355,11 +355,11 @@ public partial class Draw_my : MonoBehaviour
                 GB.Rage.SetPhysics(RageSpline.Physics.Polygon);
             }
 
-            Renderer rrr = GB.Rage.GetComponent<Renderer>();
+            Renderer rend = GB.Rage.GetComponent<Renderer>();
             // The sorting layer name is built from the layer index, so index 2 gives "z 2", and
             // that layer has to exist in the project.
-            rrr.sortingLayerName = "z " + obj_load[i].i; //set sorting layer 
-            rrr.sortingOrder = obj_load[i].l; //set order in layer
+            rend.sortingLayerName = "z " + obj_load[i].i; //set sorting layer 
+            rend.sortingOrder = obj_load[i].l; //set order in layer
             if (GB.loadObject) // if load prefab
             {
                 nn_load++;
@@ -408,16 +408,16 @@ public partial class Draw_my : MonoBehaviour
 
             // The material is copied so that later changes, such as _Reff, apply only to this
             // shape and not to a shared material.
-            rrr.material = new Material(rrr.sharedMaterial);
-            rrr.material.name = "newMat";
+            rend.material = new Material(rend.sharedMaterial);
+            rend.material.name = "newMat";
             // Only shapes on a layer other than 0 get their own further copy with _Reff set to 0.
             if (obj_load[i].i != 0)
             {
-                rrr.material = new Material(rrr.sharedMaterial);
-                rrr.material.SetInt("_Reff", 0);
+                rend.material = new Material(rend.sharedMaterial);
+                rend.material.SetInt("_Reff", 0);
             }
             
-            editorF.LightZ(obj_load[i].i, rrr);
+            editorF.LightZ(obj_load[i].i, rend);
 
 
             GB.Rage.locked = obj_load[i].z;
@@ -429,8 +429,8 @@ public partial class Draw_my : MonoBehaviour
             // Bounce is linear: b = 50 gives 1.
             mat.friction = obj_load[i].f * obj_load[i].f * 0.01f;
             mat.bounciness = obj_load[i].b * 0.02f;
-            PolygonCollider2D r = boxColliderObj.GetComponent<PolygonCollider2D>();
-            r.sharedMaterial = mat;
+            PolygonCollider2D poly = boxColliderObj.GetComponent<PolygonCollider2D>();
+            poly.sharedMaterial = mat;
 
             // The raw editor values are kept on the spline so they can be saved again unchanged.
             GB.Rage.mass = obj_load[i].m;
@@ -474,8 +474,8 @@ public partial class Draw_my : MonoBehaviour
     {
         foreach (RageSpline obj in object_sel)
         {
-            LineRenderer rr = obj.gameObject.GetComponent<LineRenderer>();
-            update_line(rr);
+            LineRenderer lineRenderer = obj.gameObject.GetComponent<LineRenderer>();
+            update_line(lineRenderer);
         }
     }
 }
