@@ -23,7 +23,7 @@ public partial class Draw_my : MonoBehaviour
         GB.Perehod = "BackGameEditor"; 
         SceneManager.sceneUnloaded += SceneUnloaded;
         GameObject Loader = (GameObject)Resources.Load("Sprites/CanvasLoading", typeof(GameObject));
-        GameObject myLoad = (GameObject)Instantiate(Loader, Loader.transform.position, Loader.transform.rotation);
+        GameObject myLoad = Instantiate(Loader, Loader.transform.position, Loader.transform.rotation);
         
     }
 
@@ -274,31 +274,31 @@ public partial class Draw_my : MonoBehaviour
 
                 if (!tr_on)
                 {
-                    Renderer R = object_sel[0].GetComponent<Renderer>();
+                    Renderer rend = object_sel[0].GetComponent<Renderer>();
                     // Trigger type is read from the main texture name; a texture with none of
                     // these names opens no panel. Renderer.material makes a per-object material
                     // instance.
-                    if(R.material.mainTexture.name == "gear")
+                    if(rend.material.mainTexture.name == "gear")
                     {
                         SendMessage("show_trigger_object");
                     }
-                    if (R.material.mainTexture.name == "switch_cam")
+                    if (rend.material.mainTexture.name == "switch_cam")
                     {
                         SendMessage("show_trigger_cam");
                     }
-                    if (R.material.mainTexture.name == "switch_mission")
+                    if (rend.material.mainTexture.name == "switch_mission")
                     {
                         SendMessage("show_trigger_mission");
                     }
-                    if (R.material.mainTexture.name == "switch_sound")
+                    if (rend.material.mainTexture.name == "switch_sound")
                     {
                         SendMessage("show_trigger_sound");
                     }
-                    if (R.material.mainTexture.name == "switch_weather")
+                    if (rend.material.mainTexture.name == "switch_weather")
                     {
                         SendMessage("show_trigger_weather");
                     }
-                    if (R.material.mainTexture.name == "switch_fix")
+                    if (rend.material.mainTexture.name == "switch_fix")
                     {
                         SendMessage("show_trigger_fix");
                     }
@@ -344,14 +344,12 @@ public partial class Draw_my : MonoBehaviour
         if(showG == 1)
         {
 
-            var Image = b["Button_grid"].GetComponent<Image>();
-            Image.sprite = Resources.Load("Sprites/editor/grid_on", typeof(Sprite)) as Sprite;
+            b["Button_grid"].GetComponent<Image>().sprite = Resources.Load("Sprites/editor/grid_on", typeof(Sprite)) as Sprite;
             GB.Grid_on = true;
         }
         if (showG == 2)
         {
-            var Image = b["Button_grid"].GetComponent<Image>();
-            Image.sprite = Resources.Load("Sprites/editor/grid_off", typeof(Sprite)) as Sprite;
+            b["Button_grid"].GetComponent<Image>().sprite = Resources.Load("Sprites/editor/grid_off", typeof(Sprite)) as Sprite;
             // showG cycles 0 -> 1 -> 2 -> 0, so each call flips the grid; load_grid restores the
             // counter from GB.Grid_on.
             showG = 0;
@@ -366,8 +364,7 @@ public partial class Draw_my : MonoBehaviour
         if (lockObj == 1)
         {
 
-            var Image = b["Button_lock"].GetComponent<Image>();
-            Image.sprite = Resources.Load("Sprites/editor/lock_close", typeof(Sprite)) as Sprite;
+            b["Button_lock"].GetComponent<Image>().sprite = Resources.Load("Sprites/editor/lock_close", typeof(Sprite)) as Sprite;
             foreach (var lock_o in object_sel)
             {
                 // Lock state goes to every object selected now; objects selected later keep their
@@ -378,8 +375,7 @@ public partial class Draw_my : MonoBehaviour
         }
         if (lockObj == 2)
         {
-            var Image = b["Button_lock"].GetComponent<Image>();
-            Image.sprite = Resources.Load("Sprites/editor/lock_open", typeof(Sprite)) as Sprite;
+            b["Button_lock"].GetComponent<Image>().sprite = Resources.Load("Sprites/editor/lock_open", typeof(Sprite)) as Sprite;
             foreach (var lock_o in object_sel)
             {
                 lock_o.locked = 0;
@@ -396,14 +392,12 @@ public partial class Draw_my : MonoBehaviour
         if (lockObj == 1)
         {
 
-            var Image = b["Button_lock"].GetComponent<Image>();
-            Image.sprite = Resources.Load("Sprites/editor/lock_close", typeof(Sprite)) as Sprite;
+            b["Button_lock"].GetComponent<Image>().sprite = Resources.Load("Sprites/editor/lock_close", typeof(Sprite)) as Sprite;
 
         }
         else
         {
-            var Image = b["Button_lock"].GetComponent<Image>();
-            Image.sprite = Resources.Load("Sprites/editor/lock_open", typeof(Sprite)) as Sprite;
+            b["Button_lock"].GetComponent<Image>().sprite = Resources.Load("Sprites/editor/lock_open", typeof(Sprite)) as Sprite;
         }
 
     }
@@ -414,14 +408,12 @@ public partial class Draw_my : MonoBehaviour
         if (GB.Grid_on)
         {
 
-            var Image = b["Button_grid"].GetComponent<Image>();
-            Image.sprite = Resources.Load("Sprites/editor/grid_on", typeof(Sprite)) as Sprite;
+            b["Button_grid"].GetComponent<Image>().sprite = Resources.Load("Sprites/editor/grid_on", typeof(Sprite)) as Sprite;
             showG = 1;
         }
         if (!GB.Grid_on)
         {
-            var Image = b["Button_grid"].GetComponent<Image>();
-            Image.sprite = Resources.Load("Sprites/editor/grid_off", typeof(Sprite)) as Sprite;
+            b["Button_grid"].GetComponent<Image>().sprite = Resources.Load("Sprites/editor/grid_off", typeof(Sprite)) as Sprite;
             showG = 0;
 
         }
@@ -492,8 +484,8 @@ public partial class Draw_my : MonoBehaviour
 
         // Objects placed under ObjectPhoto are moved back to Objects, except "w" and "s", which go
         // to Special.
-        var Scripts = ObjectPhoto.GetComponentsInChildren<RageSpline>(true);
-        foreach (var item in Scripts)
+        var splines = ObjectPhoto.GetComponentsInChildren<RageSpline>(true);
+        foreach (var item in splines)
         {
             item.gameObject.transform.parent = Objects.transform;
             if (item.name == "w" || item.name == "s")
@@ -626,27 +618,27 @@ public partial class Draw_my : MonoBehaviour
 
         width = 640 * size;
         height = 360 * size;
-        var renderTexture1 = new RenderTexture(width, height, 24);
-        UnityEngine.Camera.main.targetTexture = renderTexture1;
-        var format1 = TextureFormat.RGB24;
-        var imageOverview1 = new Texture2D(width, height, format1, false);
+        var fileRenderTexture = new RenderTexture(width, height, 24);
+        UnityEngine.Camera.main.targetTexture = fileRenderTexture;
+        var fileFormat = TextureFormat.RGB24;
+        var fileImage = new Texture2D(width, height, fileFormat, false);
         UnityEngine.Camera.main.Render();
-        RenderTexture.active = renderTexture1;
-        imageOverview1.ReadPixels(new Rect(0, 0, width, height), 0, 0);
+        RenderTexture.active = fileRenderTexture;
+        fileImage.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         UnityEngine.Camera.main.targetTexture = null;
         RenderTexture.active = null; 
         Destroy(renderTexture);
-        Destroy(renderTexture1);
-        byte[] byteArray = imageOverview1.EncodeToJPG();
-        Destroy(imageOverview1);
+        Destroy(fileRenderTexture);
+        byte[] byteArray = fileImage.EncodeToJPG();
+        Destroy(fileImage);
         // The file is named from the raw GB.LevelName with underscores, which the upload code
         // later reads from the same folder.
-        string pngPath = Application.persistentDataPath + "/levels/" + GB.LevelName + ".jpg";
+        string jpgPath = Application.persistentDataPath + "/levels/" + GB.LevelName + ".jpg";
 
 
 
 
-        File.WriteAllBytes(pngPath, byteArray);
+        File.WriteAllBytes(jpgPath, byteArray);
 
 
     }
@@ -723,17 +715,17 @@ public partial class Draw_my : MonoBehaviour
 
     void PlayerStatic()
     {
-        Rigidbody2D[] Rigid = Camera.main.GetComponent<SelectPlayer>().Players[0].GetComponentsInChildren<Rigidbody2D>(true);
-        Rigidbody2D[] Rigid2 = Camera.main.GetComponent<SelectPlayer>().Players[1].GetComponentsInChildren<Rigidbody2D>(true);
+        Rigidbody2D[] firstBodies = Camera.main.GetComponent<SelectPlayer>().Players[0].GetComponentsInChildren<Rigidbody2D>(true);
+        Rigidbody2D[] secondBodies = Camera.main.GetComponent<SelectPlayer>().Players[1].GetComponentsInChildren<Rigidbody2D>(true);
 
-        foreach (var R in Rigid)
+        foreach (var body in firstBodies)
         {
-            R.bodyType = RigidbodyType2D.Static;
+            body.bodyType = RigidbodyType2D.Static;
         }
 
-        foreach (var R in Rigid2)
+        foreach (var body in secondBodies)
         {
-            R.bodyType = RigidbodyType2D.Static;
+            body.bodyType = RigidbodyType2D.Static;
         }
     }
     public void setting_close()
