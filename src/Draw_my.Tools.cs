@@ -137,8 +137,8 @@ public partial class Draw_my : MonoBehaviour {
 		// editor. DeleteObj removes it again, which keeps it from running on every later unload.
 		SceneManager.sceneUnloaded += SceneUnloaded;
 
-		GameObject Loading = (GameObject) Resources.Load("Sprites/CanvasLoading", typeof(GameObject)) as GameObject;
-		GameObject LoadingGO = Instantiate(Loading, Loading.transform.position, Loading.transform.rotation) as GameObject;
+		GameObject Loading = (GameObject) Resources.Load("Sprites/CanvasLoading", typeof(GameObject));
+		GameObject LoadingGO = Instantiate(Loading, Loading.transform.position, Loading.transform.rotation);
 	}
 	void SceneUnloaded(Scene scene)
 	{
@@ -171,9 +171,9 @@ public partial class Draw_my : MonoBehaviour {
 
 		// Keys are the button GameObject names. Every name looked up below must match a button in
 		// MenuButtons, or the lookup fails during Start and the later listeners are never added.
-		foreach (Button d in MenuButtons)
+		foreach (Button button in MenuButtons)
         {
-			b.Add(d.name, d);
+			b.Add(button.name, button);
         }
 
 		ColorButton = b["Button_color"].GetComponent<Image>();
