@@ -23,10 +23,10 @@ public partial class Draw_my : MonoBehaviour
             set_color(b["Button_switch_checkpoint"]);
             GB.pointMarker.Clear();
             AddPoint = 1;
-            Image imageComponent5 = (Image)b["Button_switch"].GetComponent<Image>();
+            Image image = b["Button_switch"].GetComponent<Image>();
             // Resources.Load only finds assets under a Resources folder, and "as Sprite" yields
             // null if the path is missing or holds another type.
-            imageComponent5.sprite = Resources.Load("Sprites/editor/switch_checkpoint", typeof(Sprite)) as Sprite;
+            image.sprite = Resources.Load("Sprites/editor/switch_checkpoint", typeof(Sprite)) as Sprite;
             // Invoke calls by method name, so renaming MenuAddObj_false breaks this delayed call
             // without a compile error. The method also runs right away at the end.
             Invoke("MenuAddObj_false", 0.1f);
@@ -54,8 +54,8 @@ public partial class Draw_my : MonoBehaviour
             set_color(b["Button_switch_weather"]);
             GB.pointMarker.Clear();
             AddPoint = 1;
-            Image imageComponent6 = (Image)b["Button_switch"].GetComponent<Image>();
-            imageComponent6.sprite = Resources.Load("Sprites/editor/switch_weather", typeof(Sprite)) as Sprite;
+            Image image = b["Button_switch"].GetComponent<Image>();
+            image.sprite = Resources.Load("Sprites/editor/switch_weather", typeof(Sprite)) as Sprite;
             Invoke("MenuAddObj_false", 0.1f);
             set_color(b["Button_switch"]);
             str_image_switch.color = new Color32(255, 198, 000, 255);
@@ -77,8 +77,8 @@ public partial class Draw_my : MonoBehaviour
             set_color(b["Button_switch_fix"]);
             GB.pointMarker.Clear();
             AddPoint = 1;
-            Image imageComponent6 = (Image)b["Button_switch"].GetComponent<Image>();
-            imageComponent6.sprite = Resources.Load("Sprites/editor/switch_fix", typeof(Sprite)) as Sprite;
+            Image image = b["Button_switch"].GetComponent<Image>();
+            image.sprite = Resources.Load("Sprites/editor/switch_fix", typeof(Sprite)) as Sprite;
             Invoke("MenuAddObj_false", 0.1f);
             set_color(b["Button_switch"]);
             str_image_switch.color = new Color32(255, 198, 000, 255);
@@ -96,11 +96,11 @@ public partial class Draw_my : MonoBehaviour
     /// </summary>
     public void move_point_load()
     {
-        Image imageComponent2 = (Image)b["Button_move"].GetComponent<Image>();
+        Image image = b["Button_move"].GetComponent<Image>();
         if (GB.selmov == 0)
-            imageComponent2.sprite = Resources.Load("Sprites/editor/Button_move", typeof(Sprite)) as Sprite;
+            image.sprite = Resources.Load("Sprites/editor/Button_move", typeof(Sprite)) as Sprite;
         if (GB.selmov == 1)
-            imageComponent2.sprite = Resources.Load("Sprites/editor/Button_move_b", typeof(Sprite)) as Sprite;
+            image.sprite = Resources.Load("Sprites/editor/Button_move_b", typeof(Sprite)) as Sprite;
         // The single | evaluates both comparisons. For bools the result matches ||.
         if (text_tool.text == "select" |text_tool.text == "select box")
         {
@@ -115,28 +115,28 @@ public partial class Draw_my : MonoBehaviour
     /// </summary>
     public void move_point () {
 		GB.tool = "select";
-        Image imageComponent2 = (Image)b["Button_move"].GetComponent<Image>();
+        Image image = b["Button_move"].GetComponent<Image>();
 		if (GB.selmov == 0) {
 			GB.tool = "select";
-			imageComponent2.sprite = Resources.Load ("Sprites/editor/Button_move", typeof(Sprite)) as Sprite;
+			image.sprite = Resources.Load ("Sprites/editor/Button_move", typeof(Sprite)) as Sprite;
 		}
 		if (GB.selmov == 1) {
 			GB.tool = "select box";
-			imageComponent2.sprite = Resources.Load ("Sprites/editor/Button_move_b", typeof(Sprite)) as Sprite;
+			image.sprite = Resources.Load ("Sprites/editor/Button_move_b", typeof(Sprite)) as Sprite;
 		}
 		// Cycle step. With selmov 0 it becomes 1, giving "select box". With selmov 1 it becomes 2,
 		// giving "select", and is then reset to 0. This block overrides the tool and icon chosen
 		// above.
 		if (open_draw) {
 			GB.selmov += 1;
-			Image imageComponent3 = (Image)b["Button_move"].GetComponent<Image>();
+			Image move_image = b["Button_move"].GetComponent<Image>();
 			if (GB.selmov == 1) {
 				GB.tool = "select box";
-				imageComponent3.sprite = Resources.Load ("Sprites/editor/Button_move_b", typeof(Sprite)) as Sprite;
+				move_image.sprite = Resources.Load ("Sprites/editor/Button_move_b", typeof(Sprite)) as Sprite;
 			}
 			if (GB.selmov == 2) {
 				GB.tool = "select";
-				imageComponent3.sprite = Resources.Load ("Sprites/editor/Button_move", typeof(Sprite)) as Sprite;
+				move_image.sprite = Resources.Load ("Sprites/editor/Button_move", typeof(Sprite)) as Sprite;
 			}
 			// The reset keeps GB.selmov at 0 or 1 after every call that passes through here.
 			if (GB.selmov == 2)
@@ -358,12 +358,12 @@ public partial class Draw_my : MonoBehaviour
                 lr.endWidth = line_size * MainCamera.transform.localScale.x;
                 lr.sortingLayerName = "select";
                 // Each box gets its own PhysicsMaterial2D instance on its collider.
-                PhysicsMaterial2D a = new PhysicsMaterial2D();
-                a.name = "m";
-                a.friction = 1;
-                a.bounciness = 0;
-                PolygonCollider2D apoli = GB.Rage.GetComponent<PolygonCollider2D>();
-                apoli.sharedMaterial = a;
+                PhysicsMaterial2D material = new PhysicsMaterial2D();
+                material.name = "m";
+                material.friction = 1;
+                material.bounciness = 0;
+                PolygonCollider2D polyCollider = GB.Rage.GetComponent<PolygonCollider2D>();
+                polyCollider.sharedMaterial = material;
             }
             update_box();
         }
@@ -390,15 +390,15 @@ public partial class Draw_my : MonoBehaviour
         if (LeanTouch.Fingers.Count == 1)
         {
             Draw = 1;
-            int order2 = 0;
+            int order = 0;
             if (sav_order == -2000)
-                order2 = GB.Order;
+                order = GB.Order;
             else
-                order2 = sav_order;
+                order = sav_order;
             CreateObj = 0;
             // The text's z is half of GB.Depth, and its order uses the same sav_order rule as the
             // boxes.
-            editorF.CreateText(new Vector3(mousePos.x, mousePos.y, GB.Depth / 2), 0, ColorButton.color, "Text", (int)GB.Depth, order2, 0, Objects.transform, 0, 50);
+            editorF.CreateText(new Vector3(mousePos.x, mousePos.y, GB.Depth / 2), 0, ColorButton.color, "Text", (int)GB.Depth, order, 0, Objects.transform, 0, 50);
             select_object(GB.Rage.gameObject, false);
             GB.Rage.id = GetId(GB.Rage);
         }
@@ -416,21 +416,21 @@ public partial class Draw_my : MonoBehaviour
         if (LeanTouch.Fingers.Count == 1)
         {
             Draw = 1;
-            List<objects_trigger> v1 = new List<objects_trigger>();
-            objects_trigger v1_1 = new objects_trigger();
-            v1_1.m = 0;
-            v1.Add(v1_1);
-            List<fix_trigger> p2 = new List<fix_trigger>();
-            List<camera_trigger> c3 = new List<camera_trigger>();
-            List<mission_trigger> m3 = new List<mission_trigger>();
-            List<sound_trigger> s3 = new List<sound_trigger>();
-            List<checkpoint_trigger> p3 = new List<checkpoint_trigger>();
-            List<weather_trigger> t3 = new List<weather_trigger>();
-            print("sss " + v1);
+            List<objects_trigger> objs = new List<objects_trigger>();
+            objects_trigger entry = new objects_trigger();
+            entry.m = 0;
+            objs.Add(entry);
+            List<fix_trigger> fixes = new List<fix_trigger>();
+            List<camera_trigger> cams = new List<camera_trigger>();
+            List<mission_trigger> missions = new List<mission_trigger>();
+            List<sound_trigger> sounds = new List<sound_trigger>();
+            List<checkpoint_trigger> checkpoints = new List<checkpoint_trigger>();
+            List<weather_trigger> weathers = new List<weather_trigger>();
+            print("sss " + objs);
             // The radius scales with the first camera's scale. For example, scale 2 gives r = 10.
             float r = 5 * Camera.allCameras[0].transform.localScale.x;
 
-            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, v1, c3, m3, s3, p3, t3, p2, Special.transform, true, 0);
+            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, objs, cams, missions, sounds, checkpoints, weathers, fixes, Special.transform, true, 0);
             select_object(GB.Rage.gameObject, false);
             GB.Rage.id = GetId(GB.Rage);
         }
@@ -441,21 +441,21 @@ public partial class Draw_my : MonoBehaviour
         if (LeanTouch.Fingers.Count == 1)
         {
             Draw = 1;
-            List<objects_trigger> v2 = new List<objects_trigger>();
-            List<camera_trigger> c2 = new List<camera_trigger>();
-            camera_trigger c2_1 = new camera_trigger();
-            c2_1.v = new Vector3(0f, 0f ,-1);
-            c2_1.f = 0;
-            c2.Add(c2_1);
-            List<fix_trigger> p2 = new List<fix_trigger>();
-            List<mission_trigger> m3 = new List<mission_trigger>();
-            List<sound_trigger> s3 = new List<sound_trigger>();
-            List<checkpoint_trigger> p3 = new List<checkpoint_trigger>();
-            List<weather_trigger> t3 = new List<weather_trigger>();
-            print("sss " + c2[0].v);
+            List<objects_trigger> objs = new List<objects_trigger>();
+            List<camera_trigger> cams = new List<camera_trigger>();
+            camera_trigger entry = new camera_trigger();
+            entry.v = new Vector3(0f, 0f ,-1);
+            entry.f = 0;
+            cams.Add(entry);
+            List<fix_trigger> fixes = new List<fix_trigger>();
+            List<mission_trigger> missions = new List<mission_trigger>();
+            List<sound_trigger> sounds = new List<sound_trigger>();
+            List<checkpoint_trigger> checkpoints = new List<checkpoint_trigger>();
+            List<weather_trigger> weathers = new List<weather_trigger>();
+            print("sss " + cams[0].v);
             float r = 5 * Camera.allCameras[0].transform.localScale.x;
 
-            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, v2, c2, m3, s3, p3, t3, p2, Special.transform, true, 0);
+            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, objs, cams, missions, sounds, checkpoints, weathers, fixes, Special.transform, true, 0);
             select_object(GB.Rage.gameObject, false);
             GB.Rage.id = GetId(GB.Rage);
         }
@@ -466,20 +466,20 @@ public partial class Draw_my : MonoBehaviour
         if (LeanTouch.Fingers.Count == 1)
         {
             Draw = 1;
-            List<objects_trigger> v2 = new List<objects_trigger>();
-            List<camera_trigger> c2 = new List<camera_trigger>();
-            List<mission_trigger> m2 = new List<mission_trigger>();
-            mission_trigger m2_1 = new mission_trigger();
-            m2_1.n = 0;
-            m2.Add(m2_1);
-            List<sound_trigger> s2 = new List<sound_trigger>();
-            List<fix_trigger> p2 = new List<fix_trigger>();
-            List<checkpoint_trigger> p3 = new List<checkpoint_trigger>();
-            List<weather_trigger> t3 = new List<weather_trigger>();
-            print("sss " + m2[0].n);
+            List<objects_trigger> objs = new List<objects_trigger>();
+            List<camera_trigger> cams = new List<camera_trigger>();
+            List<mission_trigger> missions = new List<mission_trigger>();
+            mission_trigger entry = new mission_trigger();
+            entry.n = 0;
+            missions.Add(entry);
+            List<sound_trigger> sounds = new List<sound_trigger>();
+            List<fix_trigger> fixes = new List<fix_trigger>();
+            List<checkpoint_trigger> checkpoints = new List<checkpoint_trigger>();
+            List<weather_trigger> weathers = new List<weather_trigger>();
+            print("sss " + missions[0].n);
             float r = 5 * Camera.allCameras[0].transform.localScale.x;
 
-            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, v2, c2, m2, s2, p3, t3, p2, Special.transform, true, 0);
+            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, objs, cams, missions, sounds, checkpoints, weathers, fixes, Special.transform, true, 0);
             select_object(GB.Rage.gameObject, false);
             GB.Rage.id = GetId(GB.Rage);
         }
@@ -490,21 +490,21 @@ public partial class Draw_my : MonoBehaviour
         if (LeanTouch.Fingers.Count == 1)
         {
             Draw = 1;
-            List<objects_trigger> v7 = new List<objects_trigger>();
-            List<camera_trigger> c7 = new List<camera_trigger>();
-            List<mission_trigger> m7 = new List<mission_trigger>();
-            List<sound_trigger> s7 = new List<sound_trigger>();
-            sound_trigger s7_1 = new sound_trigger();
-            s7_1.s = 0;
-            s7_1.c = 1;
-            s7_1.d = 1;
-            s7_1.v = 1;
-            s7.Add(s7_1);
-            List<fix_trigger> p7 = new List<fix_trigger>();
-            List<checkpoint_trigger> p3 = new List<checkpoint_trigger>();
-            List<weather_trigger> t3 = new List<weather_trigger>();
+            List<objects_trigger> objs = new List<objects_trigger>();
+            List<camera_trigger> cams = new List<camera_trigger>();
+            List<mission_trigger> missions = new List<mission_trigger>();
+            List<sound_trigger> sounds = new List<sound_trigger>();
+            sound_trigger entry = new sound_trigger();
+            entry.s = 0;
+            entry.c = 1;
+            entry.d = 1;
+            entry.v = 1;
+            sounds.Add(entry);
+            List<fix_trigger> fixes = new List<fix_trigger>();
+            List<checkpoint_trigger> checkpoints = new List<checkpoint_trigger>();
+            List<weather_trigger> weathers = new List<weather_trigger>();
             float r = 5 * Camera.allCameras[0].transform.localScale.x;
-            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, v7, c7, m7, s7, p3, t3, p7, Special.transform, true, 0);
+            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, objs, cams, missions, sounds, checkpoints, weathers, fixes, Special.transform, true, 0);
             select_object(GB.Rage.gameObject, false);
             GB.Rage.id = GetId(GB.Rage);
         }
@@ -515,20 +515,20 @@ public partial class Draw_my : MonoBehaviour
         if (LeanTouch.Fingers.Count == 1 )
         {
             Draw = 1;
-            List<objects_trigger> v7 = new List<objects_trigger>();
-            List<camera_trigger> c7 = new List<camera_trigger>();
-            List<mission_trigger> m7 = new List<mission_trigger>();
-            List<sound_trigger> s7 = new List<sound_trigger>();
-            List<checkpoint_trigger> p5 = new List<checkpoint_trigger>();
-            List<fix_trigger> p7 = new List<fix_trigger>();
-            checkpoint_trigger p5_1 = new checkpoint_trigger();
-            p5_1.n = 0;
-            p5.Add(p5_1);
-            List<weather_trigger> t3 = new List<weather_trigger>();
+            List<objects_trigger> objs = new List<objects_trigger>();
+            List<camera_trigger> cams = new List<camera_trigger>();
+            List<mission_trigger> missions = new List<mission_trigger>();
+            List<sound_trigger> sounds = new List<sound_trigger>();
+            List<checkpoint_trigger> checkpoints = new List<checkpoint_trigger>();
+            List<fix_trigger> fixes = new List<fix_trigger>();
+            checkpoint_trigger entry = new checkpoint_trigger();
+            entry.n = 0;
+            checkpoints.Add(entry);
+            List<weather_trigger> weathers = new List<weather_trigger>();
             float r = 5 * Camera.allCameras[0].transform.localScale.x;
             // Unlike the other switches, the checkpoint switch is parented under Objects rather
             // than Special.
-            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, v7, c7, m7, s7, p5, t3, p7, Objects.transform, true, 0);
+            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, objs, cams, missions, sounds, checkpoints, weathers, fixes, Objects.transform, true, 0);
             select_object(GB.Rage.gameObject, false);
             GB.Rage.id = GetId(GB.Rage);
         }
@@ -539,18 +539,18 @@ public partial class Draw_my : MonoBehaviour
         if (LeanTouch.Fingers.Count == 1)
         {
             Draw = 1;
-            List<objects_trigger> v7 = new List<objects_trigger>();
-            List<camera_trigger> c7 = new List<camera_trigger>();
-            List<weather_trigger> w5 = new List<weather_trigger>();
-            List<fix_trigger> p7 = new List<fix_trigger>();
-            weather_trigger w5_1 = new weather_trigger();
-            w5_1.t = 0;
-            w5.Add(w5_1);
-            List<mission_trigger> m7 = new List<mission_trigger>();
-            List<sound_trigger> s7 = new List<sound_trigger>();
-            List<checkpoint_trigger> p3 = new List<checkpoint_trigger>();
+            List<objects_trigger> objs = new List<objects_trigger>();
+            List<camera_trigger> cams = new List<camera_trigger>();
+            List<weather_trigger> weathers = new List<weather_trigger>();
+            List<fix_trigger> fixes = new List<fix_trigger>();
+            weather_trigger entry = new weather_trigger();
+            entry.t = 0;
+            weathers.Add(entry);
+            List<mission_trigger> missions = new List<mission_trigger>();
+            List<sound_trigger> sounds = new List<sound_trigger>();
+            List<checkpoint_trigger> checkpoints = new List<checkpoint_trigger>();
             float r = 5 * Camera.allCameras[0].transform.localScale.x;
-            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, v7, c7, m7, s7, p3, w5, p7, Special.transform, true, 0);
+            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, objs, cams, missions, sounds, checkpoints, weathers, fixes, Special.transform, true, 0);
             select_object(GB.Rage.gameObject, false);
             GB.Rage.id = GetId(GB.Rage);
         }
@@ -561,19 +561,19 @@ public partial class Draw_my : MonoBehaviour
         if (LeanTouch.Fingers.Count == 1)
         {
             Draw = 1;
-            List<objects_trigger> v7 = new List<objects_trigger>();
-            List<camera_trigger> c7 = new List<camera_trigger>();
-            List<weather_trigger> t3 = new List<weather_trigger>();
-            List<fix_trigger> p7 = new List<fix_trigger>();
-            fix_trigger p7_1 = new fix_trigger();
-            p7_1.t = 0;
-            p7_1.c = 1;
-            p7.Add(p7_1);
-            List<mission_trigger> m7 = new List<mission_trigger>();
-            List<sound_trigger> s7 = new List<sound_trigger>();
-            List<checkpoint_trigger> p3 = new List<checkpoint_trigger>();
+            List<objects_trigger> objs = new List<objects_trigger>();
+            List<camera_trigger> cams = new List<camera_trigger>();
+            List<weather_trigger> weathers = new List<weather_trigger>();
+            List<fix_trigger> fixes = new List<fix_trigger>();
+            fix_trigger entry = new fix_trigger();
+            entry.t = 0;
+            entry.c = 1;
+            fixes.Add(entry);
+            List<mission_trigger> missions = new List<mission_trigger>();
+            List<sound_trigger> sounds = new List<sound_trigger>();
+            List<checkpoint_trigger> checkpoints = new List<checkpoint_trigger>();
             float r = 5 * Camera.allCameras[0].transform.localScale.x;
-            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, v7, c7, m7, s7, p3, t3, p7, Special.transform, true, 0);
+            editorF.CreateSwitch(mousePos.x, mousePos.y, 0, r, ColorButton.color, 0, 0, 0, 0, 0, 0, 0, objs, cams, missions, sounds, checkpoints, weathers, fixes, Special.transform, true, 0);
             select_object(GB.Rage.gameObject, false);
             GB.Rage.id = GetId(GB.Rage);
         }
