@@ -516,8 +516,8 @@ public partial class Draw_my : MonoBehaviour
         if(small_group > 0 && !one_object) // если это группа, привязанная к паренту, то выделяем каждый объект в ней
         {
             object_sel.RemoveAt(object_sel.Count-1);
-            foreach (var newSpr in all_group[small_group].g) {
-                object_sel.Add(all_object[newSpr]);
+            foreach (var member in all_group[small_group].g) {
+                object_sel.Add(all_object[member]);
             }
         }
         foreach (var item in object_sel)
@@ -595,21 +595,21 @@ public partial class Draw_my : MonoBehaviour
         b["Button_lock"].interactable = true; // если кнопка в неактивном состоянии - меняем на активное
         b["Button_erase"].interactable = true;
         
-        Image components_e7 = b["Button_physic"].GetComponent<Image>();
-        components_e7.sprite = Resources.Load("Sprites/editor/physic", typeof(Sprite)) as Sprite; // при множественном радиовыборе меняем кнопку на дефолтную
+        Image image = b["Button_physic"].GetComponent<Image>();
+        image.sprite = Resources.Load("Sprites/editor/physic", typeof(Sprite)) as Sprite; // при множественном радиовыборе меняем кнопку на дефолтную
 
         if(object_sel.Count > 0) // если не 0 - кнопка копирования активна
         {
-            Text components = b["Button_copy"].GetComponent<Text>();
-            components.color = new Color32(255, 255, 255, 255);
+            Text label = b["Button_copy"].GetComponent<Text>();
+            label.color = new Color32(255, 255, 255, 255);
             b["Button_copy"].interactable = true;
         }
 
         if((find_object == find || find_light == find || find_text == find) && object_sel.Count > 1)
         {
-            Text components = b["Button_join"].GetComponent<Text>();
-            components.text = "join";
-            components.color = new Color32(255, 255, 255, 255);
+            Text label = b["Button_join"].GetComponent<Text>();
+            label.text = "join";
+            label.color = new Color32(255, 255, 255, 255);
             b["Button_join"].interactable = true;
         }
 
@@ -617,22 +617,22 @@ public partial class Draw_my : MonoBehaviour
         // "unjoin" unless find_add_pr is set.
         if((find_object == find || find_light == find || find_text == find) && object_sel.Count > 1)
         {
-            Text components = b["Button_join"].GetComponent<Text>();
-            components.text = "unjoin";
-            components.color = new Color32(255, 255, 255, 255);
+            Text label = b["Button_join"].GetComponent<Text>();
+            label.text = "unjoin";
+            label.color = new Color32(255, 255, 255, 255);
             b["Button_join"].interactable = true;
             if(find_add_pr)
             {
-                components.text = "join";
+                label.text = "join";
             }
         }
         
         
         if(!find_gr)
         {
-            Text components_1 = b["Button_group"].GetComponent<Text>();
-            components_1.text = "group";
-            components_1.color = new Color32(255, 255, 255, 255);
+            Text label = b["Button_group"].GetComponent<Text>();
+            label.text = "group";
+            label.color = new Color32(255, 255, 255, 255);
             b["Button_group"].interactable = true;
         }
         
@@ -640,9 +640,9 @@ public partial class Draw_my : MonoBehaviour
         // selected.
         if(find_gr == find && find_0_gr == 0 && object_sel.Count > 1)
         {
-            Text components_1 = b["Button_group"].GetComponent<Text>();
-            components_1.text = "ungroup";
-            components_1.color = new Color32(255, 255, 255, 255);
+            Text label = b["Button_group"].GetComponent<Text>();
+            label.text = "ungroup";
+            label.color = new Color32(255, 255, 255, 255);
             b["Button_group"].interactable = true;
         }
         
@@ -704,10 +704,10 @@ public partial class Draw_my : MonoBehaviour
         yMin = y[0];
         yMax = y[y.Count - 1];
 
-        float assX = xMax - xMin;
-        float assY = yMax - yMin;
-        float halfX = assX * 0.5f;
-        float halfY = assY * 0.5f;
+        float width = xMax - xMin;
+        float height = yMax - yMin;
+        float halfX = width * 0.5f;
+        float halfY = height * 0.5f;
 
         float xNew = xMax - halfX;
         float yNew = yMax - halfY;
