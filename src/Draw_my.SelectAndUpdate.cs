@@ -94,7 +94,7 @@ public partial class Draw_my : MonoBehaviour
 	private RaycastHit2D GetObjectTap(RaycastHit2D[] hits)
 	{
 		RaycastHit2D selray = hits[0];
-		int min = -1999;
+		int max_order = -1999;
 		float z_min = 999f;
 		foreach (var hit in hits)
 		{
@@ -106,9 +106,9 @@ public partial class Draw_my : MonoBehaviour
 					Renderer ren = rs.GetComponent<Renderer>();
 					// Among splines on the current depth, a hit must be no farther in z than the
 					// best so far and have a higher sortingOrder to win.
-					if (hit.collider.transform.position.z <= z_min && rs.layer == GB.Depth && ren.sortingOrder > min)
+					if (hit.collider.transform.position.z <= z_min && rs.layer == GB.Depth && ren.sortingOrder > max_order)
 					{
-						min = ren.sortingOrder;
+						max_order = ren.sortingOrder;
 						selray = hit;
 						z_min = hit.collider.transform.position.z;
 					}
@@ -381,22 +381,22 @@ public partial class Draw_my : MonoBehaviour
 				if (Input.GetKey(KeyCode.LeftShift) || GB.tool == "add point")
 				{
 					Vector3 plane_point = new Vector3(0, 0, 0);
-					Plane p1 = new Plane(new Vector3(0, 0, 1), Vector3.zero);
-					Ray ray1 = Camera.main.ScreenPointToRay(Input.mousePosition);
+					Plane plane = new Plane(new Vector3(0, 0, 1), Vector3.zero);
+					Ray mouse_ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 					float rayd = 0;
-					if (p1.Raycast(ray1, out rayd))
+					if (plane.Raycast(mouse_ray, out rayd))
 					{
-						plane_point = ray1.GetPoint(rayd);
+						plane_point = mouse_ray.GetPoint(rayd);
 					}
 					// The tap is projected onto the z = 0 plane, then converted into the edited
 					// spline's local space, where GetNearestSplinePosition works. 1000 is the
 					// sampling resolution along the curve.
-					Vector3 res1 = GB.Rage.transform.InverseTransformPoint(plane_point);
-					res1.z = GB.Rage.transform.position.z;
+					Vector3 local_point = GB.Rage.transform.InverseTransformPoint(plane_point);
+					local_point.z = GB.Rage.transform.position.z;
 
-					float ss = GB.Rage.GetNearestSplinePosition(res1, 1000);
+					float spline_pos = GB.Rage.GetNearestSplinePosition(local_point, 1000);
 
-					GB.Rage.AddPoint(ss);
+					GB.Rage.AddPoint(spline_pos);
 					GB.Rage.RefreshMesh();
 					update_line_mes();
 					// All "point"-tagged markers are destroyed before StartObj is sent with 2, so
@@ -539,16 +539,16 @@ public partial class Draw_my : MonoBehaviour
 			// (0.9,0), and point 1 is (4,1) with its handle at (4,0.45).
 			float scale_x = (mousePos.x - start_mousePos.x) * 0.5f;
 			float scale_y = (mousePos.y - start_mousePos.y) * 0.5f;
-			float scale_x1 = (mousePos.x - start_mousePos.x) * 0.275f;
-			float scale_y1 = (mousePos.y - start_mousePos.y) * 0.275f;
+			float handle_x = (mousePos.x - start_mousePos.x) * 0.275f;
+			float handle_y = (mousePos.y - start_mousePos.y) * 0.275f;
 			GB.Rage.SetPoint(0, new Vector3(mousePos.x - scale_x, start_mousePos.y, pos_z));
-			GB.Rage.SetInControlPositionWorldSpace(0, new Vector3(mousePos.x - scale_x - scale_x1, start_mousePos.y, GB.Rage.gameObject.transform.position.z));
+			GB.Rage.SetInControlPositionWorldSpace(0, new Vector3(mousePos.x - scale_x - handle_x, start_mousePos.y, GB.Rage.gameObject.transform.position.z));
 			GB.Rage.SetPoint(1, new Vector3(mousePos.x, mousePos.y - scale_y, pos_z));
-			GB.Rage.SetInControlPositionWorldSpace(1, new Vector3(mousePos.x, mousePos.y - scale_y - scale_y1, GB.Rage.gameObject.transform.position.z));
+			GB.Rage.SetInControlPositionWorldSpace(1, new Vector3(mousePos.x, mousePos.y - scale_y - handle_y, GB.Rage.gameObject.transform.position.z));
 			GB.Rage.SetPoint(2, new Vector3(mousePos.x - scale_x, mousePos.y, pos_z));
-			GB.Rage.SetInControlPositionWorldSpace(2, new Vector3(mousePos.x - scale_x + scale_x1, mousePos.y, GB.Rage.gameObject.transform.position.z));
+			GB.Rage.SetInControlPositionWorldSpace(2, new Vector3(mousePos.x - scale_x + handle_x, mousePos.y, GB.Rage.gameObject.transform.position.z));
 			GB.Rage.SetPoint(3, new Vector3(start_mousePos.x, mousePos.y - scale_y, pos_z));
-			GB.Rage.SetInControlPositionWorldSpace(3, new Vector3(start_mousePos.x, mousePos.y - scale_y + scale_y1, GB.Rage.gameObject.transform.position.z));
+			GB.Rage.SetInControlPositionWorldSpace(3, new Vector3(start_mousePos.x, mousePos.y - scale_y + handle_y, GB.Rage.gameObject.transform.position.z));
 			GB.Rage.VertexDensity = 5;
 			GB.Rage.RefreshMeshInEditor(true, true, false);
 			select_object(boxColliderObj, false);
