@@ -71,9 +71,9 @@ public class Game_start : MonoBehaviour {
 			CinemachineObj.SetActive(act);
 		}
 	}
-	public void Cinemachine_setz(float zz){
+	public void Cinemachine_setz(float z){
 		CinemachineCameraOffset offSet = CinemachineObj.GetComponent<CinemachineCameraOffset>();
-		offSet.m_Offset = new Vector3(offSet.m_Offset.x, offSet.m_Offset.y, zz);
+		offSet.m_Offset = new Vector3(offSet.m_Offset.x, offSet.m_Offset.y, z);
 	}
 	public void Rain(int act){
 		if(act > 0){
@@ -352,15 +352,15 @@ public class Game_start : MonoBehaviour {
 			TextCoin.text = PlayerPrefs.GetInt ("coin", 0).ToString();
 			if(LevelNameText){
 			// Level names store spaces as underscores; they are shown with spaces.
-			string xx = Regex.Replace(GB.LevelName,"_"," ");
-			LevelNameText.text = xx;
-			LevelNameStart.text = xx;
+			string shown_name = Regex.Replace(GB.LevelName,"_"," ");
+			LevelNameText.text = shown_name;
+			LevelNameStart.text = shown_name;
 			}
 			// Creates an empty best-times file on first play, so the reads below and in
 			// SaveMission and MissionCompleteTime always find one.
 			if(!File.Exists(Application.persistentDataPath + "/best/" + GB.LevelName)){
-					SaveBestClass b = new SaveBestClass();
-					string json = JsonUtility.ToJson(b);
+					SaveBestClass best = new SaveBestClass();
+					string json = JsonUtility.ToJson(best);
 					byte[] arr = Encoding.UTF8.GetBytes(json);
 					byte[] arrr = LZMAtools.CompressByteArrayToLZMAByteArray(arr);
 					File.WriteAllBytes(Application.persistentDataPath + "/best/" + GB.LevelName, arrr);
@@ -408,15 +408,15 @@ public class Game_start : MonoBehaviour {
 					SendMessage("mission_no");
 			}
 				foreach(mission m in mL){
-				GameObject pr = (GameObject)Resources.Load("Sprites/M", typeof(GameObject));
-					GameObject newUIItem = Instantiate(pr) as GameObject;
+				GameObject prefab = (GameObject)Resources.Load("Sprites/M", typeof(GameObject));
+					GameObject newUIItem = Instantiate(prefab);
 					newUIItem.transform.SetParent(parMission, false);
 					newUIItem.name = "mission";
 					mission_obj.Add(newUIItem);
 					var textMy = newUIItem.GetComponentsInChildren<Text>(true);
 					textMy[0].text = m.t;
 					int pr_m = 0;
-					int cc = 0;
+					int entry_i = 0;
 					// Matches saved progress by mission index i, which is the mission's position
 					// in the level's list.
 					foreach(lev_p l in BestSave.lev_progress){
@@ -424,11 +424,11 @@ public class Game_start : MonoBehaviour {
 							// After a checkpoint the saved count is not loaded, so the in-memory
 							// count from the current run is kept.
 							if(GB.savCheckpoint == new Vector3(0f, 0f, 0f)){
-							pr_m = BestSave.lev_progress[cc].n;
+							pr_m = BestSave.lev_progress[entry_i].n;
 							progress_mission[i] = pr_m;
 							}
 						}
-						cc++;
+						entry_i++;
 					}
 						if(progress_mission.ContainsKey(i))
 						{
@@ -440,9 +440,9 @@ public class Game_start : MonoBehaviour {
 					int seconds = Mathf.FloorToInt(m.v % 60F);
 					float ms = m.v * 1000;
 					ms = ms % 1000;
-					string reco = String.Format("{0:00}:{1:00}:{2:000}",minutes,seconds,Mathf.FloorToInt(ms));
+					string target_time = String.Format("{0:00}:{1:00}:{2:000}",minutes,seconds,Mathf.FloorToInt(ms));
 					textMy[1].gameObject.SetActive(true);
-					textMy[1].text = reco;
+					textMy[1].text = target_time;
 						if(pr_m == 1){
 							textMy[0].color = new Color (1f, 0.776f,0f);
 							textMy[1].color = new Color (1f, 0.776f,0f);
@@ -509,12 +509,12 @@ public class Game_start : MonoBehaviour {
 				byte[] arrr = LZMAtools.DecompressLZMAByteArrayToByteArray(arr);
 			jsonload = Encoding.UTF8.GetString(arrr);
 			JsonUtility.FromJsonOverwrite(jsonload, BestSave);
-			int crr = PlayerPrefs.GetInt ("coin", 0);
+			int coins = PlayerPrefs.GetInt ("coin", 0);
 			// A reward of exactly 1 adds no coins; the star animation in MissionComplete uses that
 			// case.
 			if(SaveJSON.m[Lm].c != 1){
-			PlayerPrefs.SetInt("coin", crr + SaveJSON.m[Lm].c);
-			TextCoin.text = (crr + SaveJSON.m[Lm].c).ToString();
+			PlayerPrefs.SetInt("coin", coins + SaveJSON.m[Lm].c);
+			TextCoin.text = (coins + SaveJSON.m[Lm].c).ToString();
 			}
 			BestSave.all_m = SaveJSON.m.Count;
 			// Updates the entry for Lm if one exists, else adds it, so each mission keeps one
@@ -522,16 +522,16 @@ public class Game_start : MonoBehaviour {
 			if(BestSave.lev_progress.Count == 0){
 				BestSave.lev_progress.Add(new lev_p{m = Lm, n = Ln});
 			}else{
-				int kk = 0;
-				bool add_m = false;
+				int entry_i = 0;
+				bool found = false;
 			foreach(lev_p l in BestSave.lev_progress){
 				if(l.m == Lm){
-				BestSave.lev_progress[kk].n = Ln;
-				add_m = true;
+				BestSave.lev_progress[entry_i].n = Ln;
+				found = true;
 				}
-				kk++;
+				entry_i++;
 				}
-			if(!add_m){
+			if(!found){
 				BestSave.lev_progress.Add(new lev_p{m = Lm, n = Ln});
 			}
 		}
@@ -591,9 +591,9 @@ public class Game_start : MonoBehaviour {
 				// In challenges the medal image is picked by how many time targets were met, e.g.
 				// 2 loads Sprites/n2.
 				Texture2D texture = Resources.Load<Texture2D>("Sprites/n" + mc);
-				Text_medal_finEnd.GetComponentInChildren<RawImage>().texture = texture as Texture;
+				Text_medal_finEnd.GetComponentInChildren<RawImage>().texture = texture;
 				Text_medal_fin.SetActive(true);
-				Text_medal_fin.GetComponentInChildren<RawImage>().texture = texture as Texture;
+				Text_medal_fin.GetComponentInChildren<RawImage>().texture = texture;
 			}
 		}
 		public void CheckpointComplete(Vector3 CheckpointPos){
@@ -767,9 +767,9 @@ public class Game_start : MonoBehaviour {
 				if(rg2d.GetComponent<obj_trig_rot>()){
 						DestroyImmediate(rg2d.GetComponent<obj_trig_rot>());
 					}
-					ConstantForce2D rgprop = boxColliderObj.GetComponent<ConstantForce2D>();
-					if(rgprop){
-						DestroyImmediate(rgprop);
+					ConstantForce2D force = boxColliderObj.GetComponent<ConstantForce2D>();
+					if(force){
+						DestroyImmediate(force);
 					}
 					FixedJoint2D [] fxd = boxColliderObj.GetComponents<FixedJoint2D>();
 					foreach(FixedJoint2D fx in fxd){
@@ -836,7 +836,7 @@ public class Game_start : MonoBehaviour {
 				boxColliderObj.transform.localScale = new Vector3(obj_loadL[nm_loadob].s.x, obj_loadL[nm_loadob].s.y, 1);
 				}
 				GB.Rage = arg;
-				var md = GB.Rage.GetComponent<Renderer>();
+				var rend = GB.Rage.GetComponent<Renderer>();
 				//жесткость
 				if(obj_loadL[nm_loadob].o == 1){
 					arg.gameObject.GetComponent<PolygonCollider2D>().isTrigger = true;
@@ -853,7 +853,7 @@ public class Game_start : MonoBehaviour {
 				}
 				// Repeats the mass check of the outer block, so it always holds here.
 				if(obj_loadL[nm_loadob].m > 0){
-				md.material.SetInt("_Reff", 0);
+				rend.material.SetInt("_Reff", 0);
 				GB.Rage.tag = "dynamic";
 				if(!boxColliderObj.GetComponent<Rigidbody2D>()){
 				var rig = boxColliderObj.AddComponent<Rigidbody2D>();
@@ -969,8 +969,7 @@ public class Game_start : MonoBehaviour {
 				if(rg2d.GetComponent<obj_trig_rot>()){
 						DestroyImmediate(rg2d.GetComponent<obj_trig_rot>());
 					}
-				var oe = boxColliderObj.GetComponent<HingeJoint2D>();
-					DestroyImmediate(oe);
+					DestroyImmediate(boxColliderObj.GetComponent<HingeJoint2D>());
 					var fs = boxColliderObj.GetComponent<FixedJoint2D>();
 					if(fs){
 					DestroyImmediate(fs);
@@ -1015,9 +1014,9 @@ public class Game_start : MonoBehaviour {
 					if(childs.Length > 1){
 						DestroyImmediate(childs[1].gameObject);
 					}
-					ConstantForce2D rgprop = boxColliderObj.GetComponent<ConstantForce2D>();
-					if(rgprop){
-						DestroyImmediate(rgprop);
+					ConstantForce2D force = boxColliderObj.GetComponent<ConstantForce2D>();
+					if(force){
+						DestroyImmediate(force);
 					}
 					FixedJoint2D [] fxd = boxColliderObj.GetComponents<FixedJoint2D>();
 					foreach(FixedJoint2D fx in fxd){
@@ -1074,7 +1073,7 @@ public class Game_start : MonoBehaviour {
 				boxColliderObj.transform.localScale = new Vector3(obj_load[nm_load].s.x, obj_load[nm_load].s.y, 1);
 				}
 				GB.Rage = obj_RageSpline;
-				var md = GB.Rage.GetComponent<Renderer>();
+				var rend = GB.Rage.GetComponent<Renderer>();
 				//жесткость
 				if(obj_load[nm_load].o == 1){
 					obj_RageSpline.gameObject.GetComponent<PolygonCollider2D>().isTrigger = true;
@@ -1090,7 +1089,7 @@ public class Game_start : MonoBehaviour {
 					boxColliderObj.layer = LayerMask.NameToLayer("objects only");
 				}
 				if(obj_load[nm_load].m > 0){
-				md.material.SetInt("_Reff", 0);
+				rend.material.SetInt("_Reff", 0);
 				GB.Rage.tag = "dynamic";
 				if(!boxColliderObj.GetComponent<Rigidbody2D>()){
 				var rig = boxColliderObj.AddComponent<Rigidbody2D>();
@@ -1118,7 +1117,7 @@ public class Game_start : MonoBehaviour {
 			
 			}
 			var obj_RageSplineLS = GameObject.Find("Special").GetComponentsInChildren<RageSpline>(true);
-			int nn_load = 0;
+			int special_i = 0;
 			foreach(RageSpline obj_RageSplineS in obj_RageSplineLS){
 				boxColliderObj = obj_RageSplineS.gameObject;
 				boxColliderObj.GetComponent<PolygonCollider2D>().isTrigger = false;
@@ -1132,7 +1131,7 @@ public class Game_start : MonoBehaviour {
 			boxColliderObj = obj_RageSplineS.gameObject;
 			boxColliderObj.SetActive(false);
 			}
-				nn_load++;
+				special_i++;
 			}
 			foreach(RageSpline objPar in objParAdd){
 				print("obj par " + objPar.pr);
@@ -1161,10 +1160,10 @@ public class Game_start : MonoBehaviour {
 			}
 		}
 		public void upd_lights(List <lights_prop> obj_loadL) {
-			foreach(lights_prop obj_Light2D in obj_loadL){
+			foreach(lights_prop obj_light in obj_loadL){
 			// Lights are not rebuilt on reload; only their parent links are queued.
-			RageSpline arg = Draw_my.all_object[obj_Light2D.n > 0 ? obj_Light2D.n : SaveJSON.obj.Count + obj_loadL.IndexOf(obj_Light2D) + 1];
-			if(obj_Light2D.pr > 0){
+			RageSpline arg = Draw_my.all_object[obj_light.n > 0 ? obj_light.n : SaveJSON.obj.Count + obj_loadL.IndexOf(obj_light) + 1];
+			if(obj_light.pr > 0){
 				ObjectsParAdd.Add(arg);
 			}
 			}
@@ -1172,16 +1171,16 @@ public class Game_start : MonoBehaviour {
 		public void upd_text(List <text_prop> obj_loadL) {
 			foreach(text_prop obj_text in obj_loadL){
 			RageSpline arg = Draw_my.all_object[obj_text.n > 0 ? obj_text.n : SaveJSON.obj.Count + SaveJSON.lig.Count + obj_loadL.IndexOf(obj_text) + 1];
-			GameObject newText = arg.gameObject;
-			newText.SetActive(true);
+			GameObject text_obj = arg.gameObject;
+			text_obj.SetActive(true);
 			// Text objects are deactivated while their physics parts are removed, then enabled
 			// again.
 			arg.Visible = false;
 			arg.gameObject.GetComponent<PolygonCollider2D>().isTrigger = false;
-			newText.SetActive(false);
-			newText.transform.position = new Vector3(obj_text.p.x, obj_text.p.y, obj_text.p.z);
-			newText.transform.eulerAngles = new Vector3(0,0, obj_text.r);
-			Rigidbody2D rg2d = newText.GetComponent<Rigidbody2D>();
+			text_obj.SetActive(false);
+			text_obj.transform.position = new Vector3(obj_text.p.x, obj_text.p.y, obj_text.p.z);
+			text_obj.transform.eulerAngles = new Vector3(0,0, obj_text.r);
+			Rigidbody2D rg2d = text_obj.GetComponent<Rigidbody2D>();
 			if(arg.gameObject.GetComponent<TriggerAct>() & !chec_del){
 					foreach(TriggerAct trig in arg.gameObject.GetComponents<TriggerAct>()){
 					DestroyImmediate(trig);
@@ -1196,15 +1195,14 @@ public class Game_start : MonoBehaviour {
 				if(rg2d.GetComponent<obj_trig_rot>()){
 						DestroyImmediate(rg2d.GetComponent<obj_trig_rot>());
 					}
-					var oe = newText.GetComponent<HingeJoint2D>();
-					DestroyImmediate(oe);
-					var fs = newText.GetComponent<FixedJoint2D>();
+					DestroyImmediate(text_obj.GetComponent<HingeJoint2D>());
+					var fs = text_obj.GetComponent<FixedJoint2D>();
 					if(fs){
 					DestroyImmediate(fs);
 					}
 				DestroyImmediate(rg2d);
 				}
-				newText.SetActive(true);
+				text_obj.SetActive(true);
 			if(arg.gameObject.GetComponent<PolygonCollider2D>()){
 			arg.gameObject.GetComponent<PolygonCollider2D>().enabled = false;
 			}
