@@ -21,8 +21,7 @@ public class AddObjects : MonoBehaviour
 	{
 		WWW www = new WWW(url);
         yield return www;
-        TextureFormat tFormat = TextureFormat.RGBA32;
-        Texture2D screenShot = new Texture2D(320, 320, tFormat, false);
+        Texture2D screenShot = new Texture2D(320, 320, TextureFormat.RGBA32, false);
         screenShot.LoadImage(www.bytes);
         screenShot.filterMode = FilterMode.Point;
         // Copies the material first so setting mainTexture does not change every RawImage sharing
@@ -86,13 +85,13 @@ public class AddObjects : MonoBehaviour
 	/// </summary>
 	void StartLoad()
 	{
-		foreach(Button obj1 in obj_standart.GetComponentsInChildren<Button>() )
+		foreach(Button button in obj_standart.GetComponentsInChildren<Button>() )
 		{
-			Destroy(obj1.gameObject);
+			Destroy(button.gameObject);
 		}
-		foreach(Button obj1 in obj_my.GetComponentsInChildren<Button>() )
+		foreach(Button button in obj_my.GetComponentsInChildren<Button>() )
 		{
-			Destroy(obj1.gameObject);
+			Destroy(button.gameObject);
 		}
 		UnityEngine.Object[] files =Resources.LoadAll("Objects", typeof(Texture2D));
 		foreach(Texture2D f in files)
@@ -102,16 +101,16 @@ public class AddObjects : MonoBehaviour
 			go.transform.localScale=new Vector3(0.6f,0.6f,0.6f);
 			// The label shows underscores as spaces, but the selection receives the raw name.
 			string pth = System.IO.Path.GetFileName(f.name);
-			string txt2 = System.Text.RegularExpressions.Regex.Replace(pth, "_", " ");
-			go.GetComponentInChildren<Text>(true).text=txt2;
-			RawImage  img_or=go.GetComponentInChildren<RawImage>(true);  
-			img_or.texture=f;
+			string label = System.Text.RegularExpressions.Regex.Replace(pth, "_", " ");
+			go.GetComponentInChildren<Text>(true).text=label;
+			RawImage  preview=go.GetComponentInChildren<RawImage>(true);  
+			preview.texture=f;
   		    Button GoButton=go.GetComponent<Button>();
 			// pth is declared inside the loop, so each listener captures its own name.
 			GoButton.onClick.AddListener(delegate(){SelObject( pth,GoButton,true); });
 		}
 		Canvas.ForceUpdateCanvases();
-		int files2=0;
+		int my_count=0;
 		// The objects folder must exist, because Directory.GetFiles throws otherwise.
 		foreach( string dir in Directory.GetFiles (Application.persistentDataPath + "/objects" ))
 		{
@@ -123,19 +122,18 @@ public class AddObjects : MonoBehaviour
 				GameObject go=Instantiate(Resources.Load("Sprites/AddObjects")) as GameObject;
 				go.transform.parent=obj_my.transform;
 				go.transform.localScale=new Vector3(0.6f,0.6f,0.6f);
-				string pth1 = System.IO.Path.GetFileName(dir);
-				string txt2 = System.Text.RegularExpressions.Regex.Replace(pth1, "_", " ");
-				go.GetComponentInChildren<Text>(true).text=txt2;
-				RawImage  img_or=go.GetComponentInChildren<RawImage>(true);  
-				img_or.enabled=false;
+				string label = System.Text.RegularExpressions.Regex.Replace(pth, "_", " ");
+				go.GetComponentInChildren<Text>(true).text=label;
+				RawImage  preview=go.GetComponentInChildren<RawImage>(true);  
+				preview.enabled=false;
 				if(File.Exists(Application.persistentDataPath + "/objects/"+ pth +".png"))
 				{
-					StartCoroutine(loadImage(img_or,"file://"+Application.persistentDataPath + "/objects/"+ pth +".png"));
+					StartCoroutine(loadImage(preview,"file://"+Application.persistentDataPath + "/objects/"+ pth +".png"));
 				}
 				Button GoButton=go.GetComponent<Button>();
 				GoButton.onClick.AddListener(delegate(){SelObject(pth,GoButton,false); });
 
-				files2++;
+				my_count++;
 			}
 		}
 
