@@ -20,14 +20,14 @@ public class AddSoundHit : MonoBehaviour
 			float finalForce;
 			// The larger absolute component picks the sound. For example, 15000 plays the wheel
 			// sound at 0.5, 45000 plays the bmx sound at 0.75, and exactly 30000 plays nothing.
-			Vector2 vv=new Vector2(Mathf.Abs(hj.reactionForce.x),Mathf.Abs(hj.reactionForce.y));
-			if(vv.x>vv.y)
+			Vector2 force=new Vector2(Mathf.Abs(hj.reactionForce.x),Mathf.Abs(hj.reactionForce.y));
+			if(force.x>force.y)
 			{
-				finalForce=vv.x;
+				finalForce=force.x;
 			}
 			else
 			{
-				finalForce=vv.y;
+				finalForce=force.y;
 			}
 			if(finalForce>10000 & finalForce<30000)
 			{
