@@ -17,24 +17,24 @@ public  List<ParticleCollisionEvent> collisionEvents;
 	 if(other.tag=="player" || other.tag=="dynamic" || other.tag=="drag" || other.tag=="player_bloody" || other.tag=="pl_dead" ||
 	 	other.tag=="bloody_dead" || other.tag=="special")
 	 {
-		GameObject bl=(GameObject)Resources.Load("Sprites/Splatter", typeof(GameObject));
-		Vector3 Sc=new Vector3(collisionEvents[0].intersection.x,collisionEvents[0].intersection.y,other.transform.position.z-0.1f);
-		 GameObject bb =  Instantiate<GameObject>(bl,Sc, other.transform.localRotation);
-		GBgame.add_blood.Add(bb);
+		GameObject prefab=(GameObject)Resources.Load("Sprites/Splatter", typeof(GameObject));
+		Vector3 pos=new Vector3(collisionEvents[0].intersection.x,collisionEvents[0].intersection.y,other.transform.position.z-0.1f);
+		 GameObject splatter =  Instantiate<GameObject>(prefab,pos, other.transform.localRotation);
+		GBgame.add_blood.Add(splatter);
 
 		 // Parented so the splatter moves with the hit object.
-		 bb.transform.parent=other.transform;  
-		 SpriteRenderer sr=bb.GetComponentInChildren<SpriteRenderer>();
+		 splatter.transform.parent=other.transform;  
+		 SpriteRenderer sr=splatter.GetComponentInChildren<SpriteRenderer>();
 
 		 // The integer Random.Range excludes its maximum, so this picks bl_1 to bl_4.
 		 sr.sprite = Resources.Load("Sprites/bl_"+Random.Range(1,5), typeof(Sprite)) as Sprite;
 		 sr.transform.rotation=Quaternion.Euler(0,0,Random.Range(0,360));
 
-		 float x1=Random.Range(0.3f,1.5f);
-		 float y1=Random.Range(0.3f,1.5f);
-		 sr.transform.localScale=new Vector3(x1,y1,1);
+		 float sx=Random.Range(0.3f,1.5f);
+		 float sy=Random.Range(0.3f,1.5f);
+		 sr.transform.localScale=new Vector3(sx,sy,1);
 
-		 Renderer rd1=other.GetComponent<Renderer>();	
+		 Renderer rend=other.GetComponent<Renderer>();	
 
 		 // Each splatter takes the next sorting order, so newer ones draw above older ones.
 		 sr.sortingOrder=GBgame.index_blood;
@@ -45,7 +45,7 @@ public  List<ParticleCollisionEvent> collisionEvents;
 		 // allocates a new id and retags it so later hits reuse that id.
 		 if(other.tag=="player_bloody" || other.tag=="bloody_dead")
 		 {
-		 	sr.material.SetInt("_Reff",rd1.sharedMaterial.GetInt("_Reff"));	
+		 	sr.material.SetInt("_Reff",rend.sharedMaterial.GetInt("_Reff"));	
 		 }
 		else if(other.tag=="player"  || other.tag=="pl_dead")
 		{
@@ -53,7 +53,7 @@ public  List<ParticleCollisionEvent> collisionEvents;
  			
 		 	sr.material.SetInt("_Reff",GBgame.index_add);	
 		 	// sharedMaterial: every renderer using this material receives the id.
-		 	rd1.sharedMaterial.SetInt("_Reff",GBgame.index_add);
+		 	rend.sharedMaterial.SetInt("_Reff",GBgame.index_add);
 		
 			if(other.tag=="pl_dead")
 			{
@@ -70,15 +70,15 @@ public  List<ParticleCollisionEvent> collisionEvents;
  			
 			// A value below 2 means this object has no id yet. This branch writes a per-renderer
 			// material instance.
-			if(rd1.material.GetInt("_Reff")<2 )
+			if(rend.material.GetInt("_Reff")<2 )
 			{
 				GBgame.index_add++;
 				sr.material.SetInt("_Reff",GBgame.index_add);		
-				rd1.material.SetInt("_Reff",GBgame.index_add);		
+				rend.material.SetInt("_Reff",GBgame.index_add);		
 			}
 			else
 			{
-				sr.material.SetInt("_Reff",rd1.sharedMaterial.GetInt("_Reff"));	
+				sr.material.SetInt("_Reff",rend.sharedMaterial.GetInt("_Reff"));	
 			}
 		}			
 	 }
