@@ -50,25 +50,25 @@ public class ErrorHandlePopUp : MonoBehaviour {
 
 	}
 
-public void SetText(InputField t)
+public void SetText(InputField input)
 {
 
 
-	TextObj.text=TextObj.text+"\n"+t.text;
+	TextObj.text=TextObj.text+"\n"+input.text;
 
-	print("Text "+t.text);
+	print("Text "+input.text);
 
 
 	// "coin N" sets the coin pref to the digits taken from the whole input. If there are no
 	// digits, TryParse fails and the value becomes 0.
-	if(t.text.Contains("coin"))
+	if(input.text.Contains("coin"))
 	{
-	String[] words = Regex.Split (t.text, " ");
+	String[] words = Regex.Split (input.text, " ");
 	if(words.Length>1)
 	{
 	if(words[0]=="coin")
 	{
-	string onlyDigits = Regex.Replace(t.text, "[^0-9]", string.Empty);
+	string onlyDigits = Regex.Replace(input.text, "[^0-9]", string.Empty);
 	int num;
 	int.TryParse(onlyDigits, out num);
 
@@ -82,14 +82,14 @@ public void SetText(InputField t)
 
 	// An input of "coinall N" does not enter the "coin" branch above, because there words[0] must
 	// equal "coin" exactly.
-	if(t.text.Contains("coinall"))
+	if(input.text.Contains("coinall"))
 	{
-	String[] words = Regex.Split (t.text, " ");
+	String[] words = Regex.Split (input.text, " ");
 	if(words.Length>1)
 	{
 	if(words[0]=="coinall")
 	{
-	string onlyDigits = Regex.Replace(t.text, "[^0-9]", string.Empty);
+	string onlyDigits = Regex.Replace(input.text, "[^0-9]", string.Empty);
 	int num;
 	int.TryParse(onlyDigits, out num);
 
@@ -103,7 +103,7 @@ public void SetText(InputField t)
 
 	// "clear mission" with no name deletes the current level's best record. "clear mission X"
 	// below deletes X instead; the bare form is skipped there because it has only two words.
-	if(t.text=="clear mission")
+	if(input.text=="clear mission")
 	{
 
 	String path = Application.persistentDataPath+"/best/"+GB.LevelName;
@@ -113,7 +113,7 @@ public void SetText(InputField t)
 	}
 
 
-	if(t.text=="deleteall")
+	if(input.text=="deleteall")
 	{
 	PlayerPrefs.DeleteAll();
 	}
@@ -122,9 +122,9 @@ public void SetText(InputField t)
 
 
 
-	if(t.text.Contains("clear mission"))
+	if(input.text.Contains("clear mission"))
 	{
-	String[] words = Regex.Split (t.text, " ");
+	String[] words = Regex.Split (input.text, " ");
 	print(words.Length);
 	if(words.Length>2)
 	{
@@ -135,7 +135,7 @@ public void SetText(InputField t)
 	}
 
 	// Clears the field and refocuses it so another command can be typed straight away.
-	t.text=string.Empty;
+	input.text=string.Empty;
 
 	ifield.Select();
 	ifield.ActivateInputField();
