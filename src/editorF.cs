@@ -23,8 +23,8 @@ public class editorF
 	/// a spot light pivoted on its left edge.
 	/// </summary>
 	public static void CreateLight(float xx,float yy,float r, Color col, int w, int h, int tip, float intensity,int zamok, Transform par, bool editor, int gr=0, int pr=0) {
-		GameObject a = (GameObject)Resources.Load("Sprites/s", typeof(GameObject));
-		GameObject newobj = GameObject.Instantiate(a,new Vector3(xx,yy,0),Quaternion.AngleAxis(r,Vector3.forward));
+		GameObject prefab = (GameObject)Resources.Load("Sprites/s", typeof(GameObject));
+		GameObject newobj = GameObject.Instantiate(prefab,new Vector3(xx,yy,0),Quaternion.AngleAxis(r,Vector3.forward));
 
 		SFLight lightc;
 		lightc=newobj.GetComponent<SFLight>();
@@ -50,9 +50,9 @@ public class editorF
 		GB.Rage.SetFillColor1(col);
 		GB.Rage.locked=zamok;
 
-		Renderer rend1 = GB.Rage.GetComponent<Renderer>();
+		Renderer rend = GB.Rage.GetComponent<Renderer>();
 
-		rend1.sortingOrder=GB.OrderSpecial;
+		rend.sortingOrder=GB.OrderSpecial;
 
 		// In play the marker is hidden and its collider disabled, so only the light itself has any
 		// effect.
@@ -98,10 +98,10 @@ public class editorF
 	public static void CreateText(Vector3 pos,float r, Color col, string loadtext, int i, int l, int zamok, 
 	Transform par,int a, int s, int b=0, bool editor=true, int gr=0, int pr=0) {
 		
-		GameObject b1 = (GameObject)Resources.Load("Sprites/t", typeof(GameObject));
-		GameObject newobj1 = GameObject.Instantiate(b1,pos,Quaternion.AngleAxis(r,Vector3.forward));
+		GameObject prefab = (GameObject)Resources.Load("Sprites/t", typeof(GameObject));
+		GameObject newobj = GameObject.Instantiate(prefab,pos,Quaternion.AngleAxis(r,Vector3.forward));
 
-		TextMeshPro te=newobj1.GetComponentInChildren<TextMeshPro>();
+		TextMeshPro te=newobj.GetComponentInChildren<TextMeshPro>();
 
       te.color = col;
 
@@ -123,9 +123,9 @@ public class editorF
 		// Stored size is ten times the font size; for example, s = 120 gives a font size of 12.
 		te.fontSize = s * 0.1f;
 
-		newobj1.transform.SetParent(par);
-		newobj1.name="t";		
-		GB.Rage=newobj1.GetComponent<RageSpline>();
+		newobj.transform.SetParent(par);
+		newobj.name="t";		
+		GB.Rage=newobj.GetComponent<RageSpline>();
 		GB.Rage.text_alignment=a;
 		GB.Rage.text_size=s;
 		GB.Rage.text_sub=b;
@@ -154,9 +154,9 @@ public class editorF
 
 			// The child TextMeshPro renderer needs the same layer and order as the parent, or the
 			// text sorts apart from its shape.
-			Renderer rend1 = te.GetComponent<Renderer>();
-			rend1.sortingLayerName="z "+i;
-			rend1.sortingOrder=l;
+			Renderer rend_txt = te.GetComponent<Renderer>();
+			rend_txt.sortingLayerName="z "+i;
+			rend_txt.sortingOrder=l;
 
 			// SetSiblingIndex clamps out-of-range values, so a large l simply puts the object last
 			// under par.
@@ -189,13 +189,11 @@ public class editorF
 	{
 
 
-			bool Fal=false;
-
 			if(editor)
 			{
 
-			GameObject a1 = (GameObject)Resources.Load("Sprites/w", typeof(GameObject));
-			GameObject newobj = GameObject.Instantiate(a1,new Vector3(xx,yy,0),Quaternion.AngleAxis(0,Vector3.forward));
+			GameObject prefab = (GameObject)Resources.Load("Sprites/w", typeof(GameObject));
+			GameObject newobj = GameObject.Instantiate(prefab,new Vector3(xx,yy,0),Quaternion.AngleAxis(0,Vector3.forward));
 			newobj.name="w";
 			newobj.transform.SetParent(par);
 
@@ -376,7 +374,7 @@ public class editorF
 			rs=Draw_my.all_object[o1];
 			// A hidden linked object gets its collider back so it can detect contact, unless this
 			// is a fix trigger.
-			if(Draw_my.all_object[o1].GetComponent<PolygonCollider2D>().enabled==false && Draw_my.all_object[o1].Visible==Fal && f.Count<=0)
+			if(Draw_my.all_object[o1].GetComponent<PolygonCollider2D>().enabled==false && Draw_my.all_object[o1].Visible==false && f.Count<=0)
 			{Draw_my.all_object[o1].GetComponent<PolygonCollider2D>().enabled=true;}
 			// st = 1 stops any TriggerAct being added when the linked object has tr_stay > 0 and
 			// switch_add == 1.
@@ -391,7 +389,7 @@ public class editorF
 				if(o2!=0){oo=o2;}
 
 				rs=Draw_my.all_object[oo];
-				if(Draw_my.all_object[oo].GetComponent<PolygonCollider2D>().enabled==false && Draw_my.all_object[oo].Visible==Fal)
+				if(Draw_my.all_object[oo].GetComponent<PolygonCollider2D>().enabled==false && Draw_my.all_object[oo].Visible==false)
 				{Draw_my.all_object[oo].GetComponent<PolygonCollider2D>().enabled=true;}
 				if(Draw_my.all_object[oo].tr_stay>0 && Draw_my.all_object[oo].switch_add==1){st=1;}
 
