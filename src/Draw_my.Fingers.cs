@@ -109,8 +109,8 @@
 
         if(finger.IsOverGui == false & fingersCount == 0 & GB.tool == "rotate" & draw_line == true) {
           
-          Vector3 worldPoss = Camera.main.WorldToScreenPoint(Centr.transform.position);
-          Vector3 dir = Input.mousePosition - worldPoss;
+          Vector3 screenPos = Camera.main.WorldToScreenPoint(Centr.transform.position);
+          Vector3 dir = Input.mousePosition - screenPos;
           float cAngle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
           float angle = cAngle - baseAngle;
           if(GB.Grid_on) { 
@@ -259,22 +259,20 @@
       private void cancelMenuCopy(){
         MenuCopy.SetActive(false);
  
-        UnityEngine.UI.Text text = b["Button_group"].GetComponent<UnityEngine.UI.Text>();
-        text.text = "group";
-        text.color = new Color32(140,140,140,255);
+        UnityEngine.UI.Text groupText = b["Button_group"].GetComponent<UnityEngine.UI.Text>();
+        groupText.text = "group";
+        groupText.color = new Color32(140,140,140,255);
         b["Button_group"].interactable = false;
 
-        UnityEngine.UI.Text text2 = b["Button_join"].GetComponent<UnityEngine.UI.Text>();
-        text2.text = "join";
-        text2.color = new Color32(140,140,140,255);
+        UnityEngine.UI.Text joinText = b["Button_join"].GetComponent<UnityEngine.UI.Text>();
+        joinText.text = "join";
+        joinText.color = new Color32(140,140,140,255);
         b["Button_join"].interactable = false;        
 
-        UnityEngine.UI.Text text3 = b["Button_copy"].GetComponent<UnityEngine.UI.Text>();
-        text3.color = new Color32(140,140,140,255);
+        b["Button_copy"].GetComponent<UnityEngine.UI.Text>().color = new Color32(140,140,140,255);
         b["Button_copy"].interactable = false;
 
-        UnityEngine.UI.Text text4 = b["Button_paste"].GetComponent<UnityEngine.UI.Text>();
-        text4.color = new Color32(140,140,140,255);
+        b["Button_paste"].GetComponent<UnityEngine.UI.Text>().color = new Color32(140,140,140,255);
         b["Button_paste"].interactable = false;
 
       }
@@ -384,15 +382,15 @@
           if(coll.bounds.max.y - coll.transform.position.y > top_sc) { top_sc = coll.bounds.max.y - coll.transform.position.y;}
           }
 
-            float col_weight = right_sc- left_sc;
+            float col_width = right_sc- left_sc;
             float col_height = top_sc- bottom_sc;
 
-            float col_weight_gr = (float)(col_weight*0.5f);
-            float col_height_gr = (float)(col_height*0.5f);
+            float col_width_gr = col_width*0.5f;
+            float col_height_gr = col_height*0.5f;
 
-            print("weight_gr "+col_weight_gr+"newheight "+col_height_gr);
+            print("weight_gr "+col_width_gr+"newheight "+col_height_gr);
 
-            hypotenuse = (float)System.Math.Sqrt((double)(col_weight_gr * col_weight_gr + col_height_gr * col_height_gr));
+            hypotenuse = (float)System.Math.Sqrt((double)(col_width_gr * col_width_gr + col_height_gr * col_height_gr));
             print("hypotenuse "+hypotenuse);
             sav_scale = Centr.transform.localScale;
 
@@ -561,11 +559,10 @@
 
 
       void scale_button(UnityEngine.UI.Button bt, bool tr) {
-        bool btrue = true;
         bt.transform.eulerAngles = new Vector3(0f,0f,0f);            
         bt.transform.localScale = new Vector3(2.2f,2.2f,2.2f);
         bt.GetComponentInChildren<UnityEngine.UI.Text>().color = new Color32(255,132,0,255);
-        if(bt.isActiveAndEnabled & tr == btrue) {
+        if(bt.isActiveAndEnabled & tr == true) {
           bt.SendMessage("Shake");
         } 
       }
@@ -605,21 +602,21 @@
         foreach(RageSpline obj in cop.GetComponentsInChildren<RageSpline>(true)) {
 
           if(obj.name == "w") {
-            int wh1 = 0; int wh2 = 0;
+            int o1_found = 0; int o2_found = 0;
             foreach(RageSpline wheel in cop.GetComponentsInChildren<RageSpline>(true)) {
               // A wheel link o1 or o2 is kept only if the object it points to was copied along
               // with it; otherwise it is set to 0, so a paste never links to the original.
               if(obj.o1 == wheel.id) {
-                wh1 = 1;
+                o1_found = 1;
               }
               if(obj.o2 == wheel.id) {
-                wh2 = 1;
+                o2_found = 1;
               }
             }
-            if(wh1 == 0) {
+            if(o1_found == 0) {
               obj.o1 = 0;
             }
-            if(wh2 == 0) {
+            if(o2_found == 0) {
               obj.o2 = 0;
             }
           }
@@ -699,9 +696,9 @@
             
             // The sorting layer "z N" comes from the stored layer number N. SFPolygon stays
             // enabled only on layer 0.
-            int p0 = col.layer;
-            rend.sortingLayerName = "z "+p0;
-            col.layer = p0;
+            int layer = col.layer;
+            rend.sortingLayerName = "z "+layer;
+            col.layer = layer;
 
             if(col.name == "t") {    
               TextMeshPro textm = col.GetComponentInChildren <TextMeshPro>();
@@ -711,10 +708,10 @@
               rend_txt.sortingLayerName = rend.sortingLayerName;
             }
             else {
-              editorF.LightZ(p0, rend);
+              editorF.LightZ(layer, rend);
             
             if(col.GetComponent<SFPolygon>()) {
-              if(p0 != 0) { col.GetComponent<SFPolygon>().enabled = false;}
+              if(layer != 0) { col.GetComponent<SFPolygon>().enabled = false;}
               else { col.GetComponent<SFPolygon>().enabled = true;}
             }
             }
