@@ -10,9 +10,6 @@ public partial class Draw_my : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Stays true, so the pause-menu check below reads as "menu is open".
-        bool ww = true;
-
         ColorButtonStroke.color = ColorButton.color;
 
         // Line width follows the camera zoom but is capped. A camera scale of 0.1 gives 0.07,
@@ -81,7 +78,7 @@ public partial class Draw_my : MonoBehaviour
 
         // Pause-menu keys only act while the menu is open and no on-screen keyboard is shown, so
         // typing into a keyboard overlay never moves the menu selection.
-        if (!KeyboardGroup.activeSelf & !KeyboardTextGroup.activeSelf & PauseMenu.activeSelf == ww)
+        if (!KeyboardGroup.activeSelf & !KeyboardTextGroup.activeSelf & PauseMenu.activeSelf == true)
         {
             if (Input.GetButtonDown("up"))
             {
@@ -153,7 +150,7 @@ public partial class Draw_my : MonoBehaviour
         // Editing shortcuts only fire while no keyboard, settings or pause overlay is open.
         if (!KeyboardGroup.activeSelf & !KeyboardTextGroup.activeSelf & !SettingMenu.activeSelf & !PauseMenu.activeSelf)
         {
-            if (Input.GetKeyDown(KeyCode.Space) & MenuPhoto.activeSelf == ww & !PauseMenu.activeSelf)
+            if (Input.GetKeyDown(KeyCode.Space) & MenuPhoto.activeSelf == true & !PauseMenu.activeSelf)
             {
                 MakePhoto();
             }
@@ -248,8 +245,8 @@ public partial class Draw_my : MonoBehaviour
             {
                 if (Input.GetKeyDown(KeyCode.M))
                 {
-                    RageSpline[] Always1 = CopyObj.GetComponentsInChildren<RageSpline>(true);
-                    if (Always1.Length > 0)
+                    RageSpline[] copied = CopyObj.GetComponentsInChildren<RageSpline>(true);
+                    if (copied.Length > 0)
                     {
                         CopyObj.transform.position = MainCamera.transform.position;
                         // The current selection is cleared first, so afterwards only the pasted
@@ -257,57 +254,57 @@ public partial class Draw_my : MonoBehaviour
                         cancel_select_object(false);
                         int save_gr = -1;
                         int id_gr = -1;
-                        foreach (RageSpline Temp1 in Always1)
+                        foreach (RageSpline src in copied)
                         {
-                            GameObject TempObj;
+                            GameObject newObj;
                             // Copies are placed at the current drawing depth, not at the depth
                             // they were copied from.
-                            TempObj = Instantiate(Temp1.gameObject, new Vector3(Temp1.transform.position.x, Temp1.transform.position.y, pos_z), Temp1.transform.rotation);
-                            TempObj.name = Temp1.gameObject.name;
+                            newObj = Instantiate(src.gameObject, new Vector3(src.transform.position.x, src.transform.position.y, pos_z), src.transform.rotation);
+                            newObj.name = src.gameObject.name;
 
-                            TempObj.transform.parent = Objects.transform;
+                            newObj.transform.parent = Objects.transform;
                             // Objects named "t" keep their material name. All others are marked as
                             // copies.
-                            if (TempObj.name != "t")
+                            if (newObj.name != "t")
                             {
-                                TempObj.GetComponent<MeshRenderer>().material.name = "copMat";
+                                newObj.GetComponent<MeshRenderer>().material.name = "copMat";
 
                             }
-                            Renderer rend1 = TempObj.GetComponent<Renderer>();
+                            Renderer rend = newObj.GetComponent<Renderer>();
                             // The sorting layer name is built from the depth, so a layer called "z
                             // <depth>" must exist for each depth in use.
-                            rend1.sortingLayerName = "z " + GB.Depth;
-                            RageSpline Spline_GR1 = TempObj.GetComponent<RageSpline>();
-                            Spline_GR1.layer = (int)GB.Depth;
+                            rend.sortingLayerName = "z " + GB.Depth;
+                            RageSpline spline = newObj.GetComponent<RageSpline>();
+                            spline.layer = (int)GB.Depth;
                             // The copy joins the selection before it gets its id.
-                            object_sel.Add(Spline_GR1);
-                            Spline_GR1.id = GetId(Spline_GR1);
+                            object_sel.Add(spline);
+                            spline.id = GetId(spline);
 
                             // group
-                            if (Spline_GR1.group > 0)
+                            if (spline.group > 0)
                             {
-                                print("gr " + Spline_GR1.group + " ff " + save_gr);
+                                print("gr " + spline.group + " ff " + save_gr);
                                 // Source group ids are remapped to fresh ones. Consecutive copies
                                 // from the same source group share one new id. If a source group
                                 // shows up again after a different group, it gets another new id.
-                                if (save_gr != Spline_GR1.group)
+                                if (save_gr != spline.group)
                                 {
                                     // A free id is taken before the new group is added to
                                     // all_group, so it can't clash with the group being created.
-                                    id_gr = GetIdGroup(Spline_GR1);
-                                    save_gr = Spline_GR1.group;
+                                    id_gr = GetIdGroup(spline);
+                                    save_gr = spline.group;
                                     groupClass temp = new groupClass();
-                                    Spline_GR1.group = id_gr;
+                                    spline.group = id_gr;
 
-                                    temp.g.Add(Spline_GR1.id);
+                                    temp.g.Add(spline.id);
                                     all_group.Add(id_gr, temp);
                                     print("Add new group " + id_gr);
                                 }
                                 else
                                 {
-                                    Spline_GR1.group = id_gr;
+                                    spline.group = id_gr;
 
-                                    all_group[Spline_GR1.group].g.Add(Spline_GR1.id);
+                                    all_group[spline.group].g.Add(spline.id);
                                     print("Add  group " + id_gr);
 
                                 }
@@ -331,10 +328,10 @@ public partial class Draw_my : MonoBehaviour
                 sp.transform.localScale = new Vector3(point_size * MainCamera.transform.localScale.x, point_size * MainCamera.transform.localScale.x, 1);
                 if (sp.name.Contains("Handle"))
                 {
-                    LineRenderer Renderer = sp.GetComponent<LineRenderer>();
-                    Renderer.widthMultiplier = point_line_size * Camera.allCameras[0].transform.localScale.x;
-                    Renderer.startWidth = point_line_size * Camera.allCameras[0].transform.localScale.x;
-                    Renderer.endWidth = point_line_size * Camera.allCameras[0].transform.localScale.x;
+                    LineRenderer line_rend = sp.GetComponent<LineRenderer>();
+                    line_rend.widthMultiplier = point_line_size * Camera.allCameras[0].transform.localScale.x;
+                    line_rend.startWidth = point_line_size * Camera.allCameras[0].transform.localScale.x;
+                    line_rend.endWidth = point_line_size * Camera.allCameras[0].transform.localScale.x;
                 }
                     
             }
@@ -343,10 +340,10 @@ public partial class Draw_my : MonoBehaviour
             {
                 if (Draw == 1)
                 {
-                    LineRenderer Renderer = GB.Rage.gameObject.GetComponent<LineRenderer>();
-                    Renderer.widthMultiplier = line_size * MainCamera.transform.localScale.x;
-                    Renderer.startWidth = line_size * MainCamera.transform.localScale.x;
-                    Renderer.endWidth = line_size * MainCamera.transform.localScale.x;
+                    LineRenderer line_rend = GB.Rage.gameObject.GetComponent<LineRenderer>();
+                    line_rend.widthMultiplier = line_size * MainCamera.transform.localScale.x;
+                    line_rend.startWidth = line_size * MainCamera.transform.localScale.x;
+                    line_rend.endWidth = line_size * MainCamera.transform.localScale.x;
                 }
             }
 
@@ -361,32 +358,32 @@ public partial class Draw_my : MonoBehaviour
 
                 foreach (RageSpline item in object_sel)
                 {
-                    LineRenderer Renderer1 = item.gameObject.GetComponent<LineRenderer>();
-                    if (Renderer1)
+                    LineRenderer line_rend = item.gameObject.GetComponent<LineRenderer>();
+                    if (line_rend)
                     {
-                        Renderer1.widthMultiplier = line_size * MainCamera.transform.localScale.x;
-                        Renderer1.startWidth = line_size * MainCamera.transform.localScale.x;
-                        Renderer1.endWidth = line_size * MainCamera.transform.localScale.x;
+                        line_rend.widthMultiplier = line_size * MainCamera.transform.localScale.x;
+                        line_rend.startWidth = line_size * MainCamera.transform.localScale.x;
+                        line_rend.endWidth = line_size * MainCamera.transform.localScale.x;
                     }
 
-                    PolygonCollider2D g_p;
-                    g_p = item.gameObject.GetComponent<PolygonCollider2D>();
-                    if (g_p.bounds.min.x - Centr.transform.position.x < min_x)
+                    PolygonCollider2D coll;
+                    coll = item.gameObject.GetComponent<PolygonCollider2D>();
+                    if (coll.bounds.min.x - Centr.transform.position.x < min_x)
                     {
-                        min_x = g_p.bounds.min.x - Centr.transform.position.x;
+                        min_x = coll.bounds.min.x - Centr.transform.position.x;
                     }
-                    if (g_p.bounds.max.x - Centr.transform.position.x > max_x)
+                    if (coll.bounds.max.x - Centr.transform.position.x > max_x)
                     {
-                        max_x = g_p.bounds.max.x - Centr.transform.position.x;
+                        max_x = coll.bounds.max.x - Centr.transform.position.x;
                     }
 
-                    if (g_p.bounds.min.y - Centr.transform.position.y < min_y)
+                    if (coll.bounds.min.y - Centr.transform.position.y < min_y)
                     {
-                        min_y = g_p.bounds.min.y - Centr.transform.position.y;
+                        min_y = coll.bounds.min.y - Centr.transform.position.y;
                     }
-                    if (g_p.bounds.max.y - Centr.transform.position.y > max_y)
+                    if (coll.bounds.max.y - Centr.transform.position.y > max_y)
                     {
-                        max_y = g_p.bounds.max.y - Centr.transform.position.y;
+                        max_y = coll.bounds.max.y - Centr.transform.position.y;
                     }
                 }
 
@@ -627,8 +624,7 @@ public partial class Draw_my : MonoBehaviour
                             print("pr " + item.pr);
                         }
 
-                        Text a = b["Button_join"].GetComponent<Text>();
-                        a.text = "join";
+                        b["Button_join"].GetComponent<Text>().text = "join";
 
                     }
                     else
@@ -639,8 +635,7 @@ public partial class Draw_my : MonoBehaviour
                             print("pr " + item.pr);
                         }
 
-                        Text a = b["Button_join"].GetComponent<Text>();
-                        a.text = "unjoin";
+                        b["Button_join"].GetComponent<Text>().text = "unjoin";
                     }
                 }
                 else
@@ -650,8 +645,7 @@ public partial class Draw_my : MonoBehaviour
                         item.pr = main_pr;
                         print("pr " + item.pr);
                     }
-                    Text a = b["Button_join"].GetComponent<Text>();
-                    a.text = "unjoin";
+                    b["Button_join"].GetComponent<Text>().text = "unjoin";
                 }
 
                 // The selection is refreshed so the panel shows the new state.
@@ -756,13 +750,11 @@ public partial class Draw_my : MonoBehaviour
             {
                 UnGroupObjects();
 
-                Text a = b["Button_group"].GetComponent<Text>();
-                a.text = "group";
+                b["Button_group"].GetComponent<Text>().text = "group";
             }
             else
             {
-                Text a = b["Button_group"].GetComponent<Text>();
-                a.text = "ungroup";
+                b["Button_group"].GetComponent<Text>().text = "ungroup";
             }
         }
     }
@@ -864,18 +856,18 @@ public partial class Draw_my : MonoBehaviour
                     // if have triggers - delete
                     if (item_ob.gameObject.GetComponent<TriggerAct>())
                     {
-                        var dd = item_ob.gameObject.GetComponents<TriggerAct>();
-                        foreach (TriggerAct i_TriggerAct in dd)
+                        var triggers = item_ob.gameObject.GetComponents<TriggerAct>();
+                        foreach (TriggerAct i_TriggerAct in triggers)
                         {
                             Destroy(i_TriggerAct);
                         }
                     }
                     if (item_ob.gameObject.GetComponent<AudioSource>())
                     {
-                        var dd = item_ob.gameObject.GetComponents<AudioSource>();
-                        foreach (AudioSource i_TriggerAct in dd)
+                        var sounds = item_ob.gameObject.GetComponents<AudioSource>();
+                        foreach (AudioSource i_AudioSource in sounds)
                         {
-                            Destroy(i_TriggerAct);
+                            Destroy(i_AudioSource);
                         }
                     }
 
@@ -887,10 +879,10 @@ public partial class Draw_my : MonoBehaviour
                             Destroy(rig_corec.GetComponent<obj_trig_rot>());
                         }
 
-                        ConstantForce2D rig_2d = boxColliderObj.GetComponent<ConstantForce2D>();
-                        if (rig_2d)
+                        ConstantForce2D force = boxColliderObj.GetComponent<ConstantForce2D>();
+                        if (force)
                         {
-                            Destroy(rig_2d);
+                            Destroy(force);
                         }
 
                         FixedJoint2D[] rig_FixedJoint2D = boxColliderObj.GetComponents<FixedJoint2D>();
@@ -899,10 +891,10 @@ public partial class Draw_my : MonoBehaviour
                             Destroy(FixedJoint2D_rem);
                         }
 
-                        HingeJoint2D[] rig_FixedJoint2D1 = boxColliderObj.GetComponents<HingeJoint2D>();
-                        foreach (HingeJoint2D FixedJoint2D_rem in rig_FixedJoint2D1)
+                        HingeJoint2D[] rig_HingeJoint2D = boxColliderObj.GetComponents<HingeJoint2D>();
+                        foreach (HingeJoint2D HingeJoint2D_rem in rig_HingeJoint2D)
                         {
-                            Destroy(FixedJoint2D_rem);
+                            Destroy(HingeJoint2D_rem);
                         }
 
                         Rigidbody2D rb = boxColliderObj.GetComponent<Rigidbody2D>();
@@ -934,13 +926,13 @@ public partial class Draw_my : MonoBehaviour
 
                 if (item.m > 0)
                 {
-                    Renderer Rcol_sphere = GB.Rage.GetComponent<Renderer>();
+                    Renderer rend = GB.Rage.GetComponent<Renderer>();
                     if (item.m > 0)
                     {
                         // Objects with mass have the _Reff shader value set to 0, and any
                         // rigidbody still left is removed.
                         boxColliderObj.SetActive(false);
-                        Rcol_sphere.material.SetInt("_Reff", 0);
+                        rend.material.SetInt("_Reff", 0);
                         Rigidbody2D rb1 = boxColliderObj.GetComponent<Rigidbody2D>();
                         if(rb1)
                         {
