@@ -460,7 +460,6 @@ public partial class Draw_my : MonoBehaviour
 			}
 			// The edit-mode name is reset so the type check below and the saved type key see "p".
 			if (allObj1.name == "p_edit") { allObj1.name = "p"; }
-			Vector3 pos = new Vector3((float)System.Math.Round(allObj1.transform.position.x, 3), (float)System.Math.Round(allObj1.transform.position.x, 3), (float)System.Math.Round(allObj1.transform.position.x, 3));
 
 			Vector4 col;
 			if (allObj1.name == "l_edit" || allObj1.name == "l") { col = new Vector4(allObj1.outlineColor1.r, allObj1.outlineColor1.g, allObj1.outlineColor1.b, allObj1.outlineColor1.a); }
